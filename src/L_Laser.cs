@@ -1,0 +1,131 @@
+using UnityEngine;
+
+public class L_Laser : MonoBehaviour
+{
+  private bool isFire;
+
+  private float _rotSpeed = 45f;
+
+  private float rotationInterval;
+
+  private float rotationTime;
+
+  private float speed = 20f;
+
+  private Vector3 originPos;
+
+  private Vector3 targetPos;
+
+  private Rigidbody2D rigid;
+
+  private GameObject target;
+
+  private float lifeTime;
+
+  private bool distFlag;
+
+  private void Start()
+  {
+    rigid = GetComponent<Rigidbody2D>();
+  }
+
+  private void Update()
+  {
+    if (!isFire)
+    {
+      return;
+    }
+    // Stop when the target is gone, dead, or unlocked, so the laser does not chase something
+    // invalid.
+    if (target == null || target.GetComponent<Lock>().enemy.isDead || !target.GetComponent<Lock>().isLocked)
+    {
+      Off();
+      return;
+    }
+    // Until within 1 unit of the target, the heading updates only every rotationInterval. After
+    // that it steers every frame with 90° steps.
+    if (!distFlag)
+    {
+      rotationTime += Time.deltaTime;
+      if (rotationTime < rotationInterval)
+      {
+        return;
+      }
+      rotationTime = 0f;
+      Vector2 v = target.transform.position;
+      float num = Vector2.Distance(v, base.transform.position);
+      if (num < 1f)
+      {
+        distFlag = true;
+        _rotSpeed = 90f;
+      }
+    }
+    Vector2 v3 = base.transform.position;
+    Vector2 v4 = target.transform.position;
+    Vector2 vector = v4 - v3;
+    // 57.29578 converts radians to degrees. Direction uses the same conversion.
+    float num2 = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+    float f = Mathf.DeltaAngle(Direction, num2);
+    float num3 = Direction;
+    // The laser turns toward the target by at most _rotSpeed per update, or keeps its heading if
+    // the error is smaller than that.
+    num3 = ((!(Mathf.Abs(f) < _rotSpeed)) ? ((!(f > 0f)) ? (num3 - _rotSpeed) : (num3 + _rotSpeed)) : num3);
+    // While far from the target, the heading snaps to multiples of _rotSpeed. For example, heading
+    // 10° with the target at 100° gives 55°, which snaps to 45°.
+    float direction = ((!distFlag) ? (Mathf.Floor(num3 / _rotSpeed) * _rotSpeed) : num3);
+    SetVelocity(direction, speed);
+  }
+
+  private float Direction => Mathf.Atan2(rigid.velocity.y, rigid.velocity.x) * 57.29578f;
+
+  private void SetVelocity(float direction, float speed)
+  {
+    float x = Mathf.Cos(0.017453292f * direction) * speed;
+    float y = Mathf.Sin(0.017453292f * direction) * speed;
+    rigid.velocity = new Vector2(x, y);
+  }
+
+  public void Fire(GameObject target, float deg)
+  {
+    rigid = GetComponent<Rigidbody2D>();
+    base.transform.Rotate(new Vector3(0f, 0f, deg));
+    isFire = true;
+    this.target = target;
+    // Uses transform.up after the rotation, so the laser starts along deg from the object's up
+    // axis.
+    rigid.velocity = base.transform.up.normalized * speed;
+    Object.Destroy(base.gameObject, 2f);
+  }
+
+  public void OnTriggerEnter2D(Collider2D collider)
+  {
+    Debug.Log("hit : " + collider.name);
+    if (collider.tag == "Enemy")
+    {
+      Debug.Log("Enemy hit : " + collider.name);
+      GameObject gameObject = Basic.LoadPrefab("Explode");
+      // The explosion is attached to the laser's parent, so it survives the laser's own
+      // destruction.
+      gameObject.transform.SetParent(base.transform.parent, worldPositionStays: false);
+      gameObject.transform.position = base.transform.position;
+      gameObject.GetComponent<Explode>().Fire();
+      Off();
+      collider.GetComponent<Enemy>().Damage();
+    }
+  }
+
+  /// <summary>
+  /// Releasing the lock lets the target be locked again by another laser.
+  /// </summary>
+  private void Off()
+  {
+    isFire = false;
+    GetComponent<SpriteRenderer>().enabled = false;
+    rigid.simulated = false;
+    Object.Destroy(base.gameObject, 0.1f);
+    if (target != null)
+    {
+      target.GetComponent<Lock>().LockOff();
+    }
+  }
+}

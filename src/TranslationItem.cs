@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TranslationItem : MonoBehaviour
+{
+  public TranslationForm TranslationForm;
+
+  public string text;
+
+  public string textPre;
+
+  public string id;
+
+  private void Start()
+  {
+  }
+
+  private void Update()
+  {
+  }
+
+  public void EndEdit()
+  {
+    SetText(GetComponent<InputField>().text);
+  }
+
+  /// <summary>
+  /// An unchanged text is shown white and removed from the pending edits. A changed text turns grey
+  /// and is stored.
+  /// </summary>
+  public void SetText(string str)
+  {
+    text = str;
+    bool flag = str == textPre;
+    Color color = ((!flag) ? Colors.rgb(180, 180, 180) : Colors.White);
+    GetComponent<TextRow>().SetColor(color);
+    TranslationForm.SetText(this, flag);
+  }
+}
