@@ -357,7 +357,7 @@ public class TranslationForm : MonoBehaviour
     LanguageCodeList.Clear();
     LanguageNameList.Clear();
     int num = 0;
-    string[] langCode = Const.langCode;
+    var langCode = Const.langCode;
     foreach (string text in langCode)
     {
 			// "jpkn" is left out of the list. From here on, num counts only the listed languages,

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LanguageSelector : MonoBehaviour
+{
+	protected static LanguageSelector instance;
+	public static LanguageSelector Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = (LanguageSelector)FindObjectOfType(typeof(LanguageSelector));
+				if (instance == null)
+				{
+					Debug.LogError("LanguageSelector Instance Error");
+				}
+			}
+			return instance;
+		}
+	}
+
+	// Localizer が Localize の初回に自分を登録する
+	public List<Localizer> localizerList = new List<Localizer>();
+	public GameObject Window;
+
+	/// <summary>
+	/// Unknown codes change nothing. Otherwise the language is saved and every registered
+	/// Localizer that still exists is relabelled at once.
+	/// </summary>
+	public void SelectLanguage(string code)
+	{
+		if (!Const.langCode.Contains(code))
+			return;
+		Const.lang = code;
+		SaveData.SetString("lang", code);
+		SaveData.Save();
+		foreach (Localizer l in localizerList.ToArray()) {
+			if (l != null) l.Localize(code);
+		}
+	}
+
+	public void CloseWindow()
+	{
+		Window.SetActive(false);
+	}
+}
