@@ -53,9 +53,11 @@ public static class Driver {
         Engine.Step();
     }
 
-    /// <summary>A tap that lands on the topmost active button named name and runs its onClick.</summary>
+    /// <summary>A tap that lands on the topmost active button named name and runs its onClick; "name#n" picks the n-th of that name.</summary>
     public static bool Click(string name) {
-        Button button = Find<Button>(name).LastOrDefault();
+        string[] parts = name.Split('#');
+        Button[] found = Find<Button>(parts[0]).ToArray();
+        Button button = parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1]) - 1) : found.LastOrDefault();
         bool hit = button != null && Clickable(button);
         if (!hit) Console.WriteLine("click " + name + ": " + (button == null ? "no such button" : "blocked"));
         Engine.MouseDown(Center(true), Center(false));

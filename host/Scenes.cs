@@ -95,6 +95,7 @@ public static partial class Scenes {
         gm.BlackScreen = Panel("BlackScreen", gm.Canvas, false);
         gm.TapCanceler = Obj("TapCanceler", gm.Canvas, false);
         gm.Dialog = BuildDialog(gm);
+        Label("Text", Obj("Content", Add<SystemLog>("SystemLog", gm.Canvas).gameObject));
 
         // Services the scripts reach through their Instance.
         var text = Add<TextData>("TextData");
@@ -107,6 +108,7 @@ public static partial class Scenes {
         sound.seList = Enum.GetNames(typeof(Config.SE)).Select(n => new AudioClip(n)).ToList();
         gm.AdMob = Add<AdMob>("AdMob");
         Add<Invoker>("Invoker");
+        Add<Screenshot>("Screenshot").languageSelector = selector;
         gm.IconList = new List<Sprite> { new Sprite("VolumeOn"), new Sprite("VolumeOff") };
         Fill(gm, gm.Canvas);
         return gm;
@@ -286,8 +288,8 @@ public static partial class Scenes {
         foreach (string target in new[] { "mute", "check", "download" }) {
             var toggle = Button(char.ToUpper(target[0]) + target.Substring(1) + "Switch", config.gameObject, () => config.ToggleButton(target))
                 .gameObject.AddComponent<ToggleSwitch>();
-            toggle.On = Obj("On", toggle.gameObject);
-            toggle.Off = Obj("Off", toggle.gameObject);
+            toggle.On = Panel("On", toggle.gameObject);
+            toggle.Off = Panel("Off", toggle.gameObject);
             typeof(ConfigWindow).GetField(toggle.name).SetValue(config, toggle);
         }
         config.VersionInfo = Label("VersionInfo", config.gameObject);
