@@ -84,7 +84,9 @@ public static class Driver {
         var sb = new StringBuilder();
         foreach (GameObject go in All()) {
             if (Alpha(go) < 0.01f) continue;
-            if (go.GetComponent<CanvasGroup>() != null) sb.AppendLine("[" + Path(go) + "]");
+            if (go.GetComponent<CanvasGroup>() != null) sb.AppendLine("[" + Path(go) + Position(go) + "]");
+            var image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null) sb.AppendLine(Path(go) + ": <" + image.sprite.name + ">");
             var text = go.GetComponent<Text>();
             if (text != null && text.text.Length > 0 && text.color.a > 0.01f)
                 sb.AppendLine(Path(go) + ": " + text.text.Replace("\n", "\\n"));
@@ -137,6 +139,12 @@ public static class Driver {
             if (group != null) alpha *= group.alpha;
         }
         return alpha;
+    }
+
+    /// <summary>Where a panel was moved to, if it was.</summary>
+    static string Position(GameObject go) {
+        Vector2 p = go.GetComponent<RectTransform>().anchoredPosition;
+        return p == Vector2.zero ? "" : string.Format(CultureInfo.InvariantCulture, " at {0:0.#},{1:0.#}", p.x, p.y);
     }
 
     static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;

@@ -133,6 +133,7 @@ public static partial class Scenes {
         gm.MuteNotify = Panel("MuteNotify", gm.StageUI);
         gm.AutoNotify = Panel("AutoNotify", gm.StageUI);
         gm.Buttons = Panel("Buttons", gm.StageUI);
+        gm.Buttons.SetUIPosX(-144); // the menu starts closed
         gm.Buttons.AddComponent<AutoFadeButton>();
         gm.VolumeIcon = Add<Image>("VolumeIcon", Button("MuteButton", gm.Buttons, gm.ToggleMute).gameObject);
         gm.AutoButton = Button("AutoButton", gm.Buttons, gm.ToggleAuto).gameObject;
@@ -150,6 +151,9 @@ public static partial class Scenes {
         story.Splash2 = gm.Splash2;
         story.Translation = gm.Translation;
         story.Back = Panel("Back", s);
+        // The story's ScreenButton lies below the panels: the end roll's own ScreenButton is above it.
+        GameObject select = Obj("StorySelect", s);
+        Button("ScreenButton", select, story.ScreenButton);
         story.Title1 = BuildTitle("Title1", story, "Credit", "Policy", "Tutorial", "Opening", "Shop");
         Localized(story.Title1, "Title", "TapToStart", "Author");
         story.PolicyButton_jp = Button("PolicyButton_jp", story.Title1.GetComponent<Title>().Menu, () => story.OnClick("Policy")).gameObject;
@@ -169,14 +173,13 @@ public static partial class Scenes {
         story.Credit1 = Panel("Credit", s);
         story.Credit2 = Panel("Credit2", s);
         story.Policy = Panel("Policy", s);
+        foreach (GameObject panel in new[] { story.Credit1, story.Credit2, story.Policy }) Button("TitleButton", panel, () => story.OnClick("Title"));
         BuildShop(story);
         story.CM = Panel("CM", s);
         Localized(story.CM, "CMText", "CMCredit");
         story.Endroll = BuildEndroll(gm, s);
         story.RollingPanda = Panel("RollingPanda", s, false);
         story.RollingDeepOne = Panel("RollingDeepOne", s, false);
-        GameObject select = Obj("StorySelect", s);
-        Button("ScreenButton", select, story.ScreenButton);
         Fill(story, s);
         story.Credit_jp.transform.SetParent(story.Credit1.transform, false);
         story.Credit_en.transform.SetParent(story.Credit1.transform, false);
