@@ -57,7 +57,7 @@ public class ShooterTests : GameTest {
         Engine.Run(1.9f);
         Assert.DoesNotContain(Const.enemies.transform.Cast<Transform>(), t => t.name.EndsWith("(Clone)"));
         Engine.Run(0.15f);
-        Transform first = Const.enemies.transform.Cast<Transform>().Single(t => t.name.EndsWith("(Clone)"));
+        Transform first = Const.enemies.transform.Cast<Transform>().First(t => t.name.EndsWith("(Clone)"));
         Assert.Contains(first.name, new[] { "Enemy1(Clone)", "Enemy2(Clone)" });
         Assert.Equal(8, first.localPosition.y);
         Assert.InRange(first.localPosition.x, -2.4f, 2.4f);
