@@ -122,7 +122,7 @@ public static class Driver {
     static IEnumerable<T> Find<T>(string name) where T : Component =>
         All().Where(g => g.name == name).Select(g => g.GetComponent<T>()).Where(c => c != null);
 
-    /// <summary>Not clickable when disabled, under a CanvasGroup that takes no input, or below an active TapCanceler.</summary>
+    /// <summary>Not clickable when disabled, under a CanvasGroup that takes no input, or below a full-screen button or image (the TapCanceler, a ScreenButton).</summary>
     static bool Clickable(Button button) {
         if (!button.enabled || !button.interactable) return false;
         for (Transform t = button.transform; t != null; t = t.parent) {
@@ -131,7 +131,12 @@ public static class Driver {
         }
         List<GameObject> order = All().ToList();
         int index = order.IndexOf(button.gameObject);
-        return !order.Skip(index + 1).Any(g => g.name == "TapCanceler");
+        return !order.Skip(index + 1).Any(Covers);
+    }
+
+    static bool Covers(GameObject go) {
+        Vector2 size = go.GetComponent<RectTransform>().sizeDelta;
+        return size.x >= UnityEngine.Screen.width && size.y >= UnityEngine.Screen.height && (go.GetComponent<Button>() != null || go.GetComponent<Image>() != null);
     }
 
     static float Alpha(GameObject go) {

@@ -42,6 +42,12 @@ public static class SceneKit {
 
     public static Button Button(string name, GameObject parent, UnityAction action = null) => Button<Button>(name, parent, action);
 
+    /// <summary>Makes the object cover the screen, so that it takes the taps on what lies below it.</summary>
+    public static T FullScreen<T>(T c) where T : Component {
+        c.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+        return c;
+    }
+
     /// <summary>A button with a child "Text" label.</summary>
     public static T LabelButton<T>(string name, GameObject parent, UnityAction action = null) where T : Button {
         T button = Button<T>(name, parent, action);

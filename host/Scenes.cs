@@ -80,6 +80,7 @@ public static partial class Scenes {
         Localized(gm.Translation, "TranslationTitle", "TranslationText", "Panda");
         Button("TranslationButton", gm.Translation, gm.DisableWait);
         var story = BuildStory(gm);
+        foreach (GameObject panel in new[] { gm.Splash, gm.Splash2, gm.Translation }) panel.transform.SetAsLastSibling();
         BuildConfig(gm, story);
         var selector = Add<LanguageSelector>("LanguageSelector");
         var form = BuildTranslationForm(gm, selector);
@@ -93,7 +94,7 @@ public static partial class Scenes {
         gm.FadeScreen = Panel("FadeScreen", gm.Canvas);
         gm.FadeScreen.AddComponent<Image>().color = Color.black;
         gm.BlackScreen = Panel("BlackScreen", gm.Canvas, false);
-        gm.TapCanceler = Obj("TapCanceler", gm.Canvas, false);
+        gm.TapCanceler = FullScreen(Add<Image>("TapCanceler", gm.Canvas, false)).gameObject;
         gm.Dialog = BuildDialog(gm);
         Label("Text", Obj("Content", Add<SystemLog>("SystemLog", gm.Canvas).gameObject));
 
@@ -155,7 +156,7 @@ public static partial class Scenes {
         story.Back = Panel("Back", s);
         // The story's ScreenButton lies below the panels: the end roll's own ScreenButton is above it.
         GameObject select = Obj("StorySelect", s);
-        Button("ScreenButton", select, story.ScreenButton);
+        FullScreen(Button("ScreenButton", select, story.ScreenButton));
         story.Title1 = BuildTitle("Title1", story, "Credit", "Policy", "Tutorial", "Opening", "Shop");
         Localized(story.Title1, "Title", "TapToStart", "Author");
         story.PolicyButton_jp = Button("PolicyButton_jp", story.Title1.GetComponent<Title>().Menu, () => story.OnClick("Policy")).gameObject;
@@ -251,7 +252,8 @@ public static partial class Scenes {
         story.Heart = Obj("Heart", story.ShopContent2);
         story.ShopContent3 = Panel("ShopContent3", panel);
         story.AdButtonText2 = Label("AdText", story.ShopContent3);
-        Localized(story.ShopContent3, "ThanksMessage", "ThanksText");
+        Localizer thanks = Localized(story.ShopContent3, "ThanksMessage", "ThanksText", "AnotherButton");
+        thanks.labelList[2].gameObject.AddComponent<Button>().onClick.AddPersistentListener(story.AnotherStory);
     }
 
     static GameObject BuildEndroll(GameManager gm, GameObject parent) {
@@ -263,7 +265,7 @@ public static partial class Scenes {
         endroll.NamesRow = Obj("NamesRow", panel, false);
         endroll.NameChild = Label("NameChild", panel).gameObject;
         endroll.NameChild.SetActive(false);
-        endroll.ScreenButton = Button("ScreenButton", panel, endroll.ScreenButtonClicked).gameObject;
+        endroll.ScreenButton = FullScreen(Button("ScreenButton", panel, endroll.ScreenButtonClicked)).gameObject;
         endroll.ShareWindow = Panel("ShareWindow", panel);
         Localized(endroll.ShareWindow, "ShareText");
         Button("ShareButton", endroll.ShareWindow, endroll.Share);
@@ -339,7 +341,7 @@ public static partial class Scenes {
         dialog.textLabel = Label("Message", panel);
         dialog.CloseButton = LabelButton<UIButton>("CloseButton", panel, dialog.CloseDialog);
         dialog.OkButton = LabelButton<UIButton>("OkButton", panel);
-        dialog.ScreenButton = Button("ScreenButton", gm.Canvas, dialog.Clicked).gameObject;
+        dialog.ScreenButton = FullScreen(Button("ScreenButton", gm.Canvas, dialog.Clicked)).gameObject;
         dialog.ScreenButton.SetActive(false);
         return dialog;
     }

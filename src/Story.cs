@@ -534,7 +534,7 @@ public class Story : MonoBehaviour {
 
   public void AnotherStory() {
     Const.isAnother = true;
-    GameManager.Instance.Reload(false);
+    GameManager.Instance.Reload(true);
   }
 
   public void ReturnToTitle() {

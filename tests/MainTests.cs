@@ -202,6 +202,10 @@ public class MainTests : GameTest {
         Story story = Story.Instance;
         Assert.True(story.ShopContent3.GetComponent<CanvasGroup>().alpha == 1 && story.ShopContent1.GetComponent<CanvasGroup>().alpha == 0);
         Assert.Equal("Thanks message after purchase", Text("ThanksMessage"));
+        Engine.Run(2); // the restore message's taps blocker goes
+        Click("AnotherButton", 5.1f);
+        Assert.True(Story.Instance.Title2.activeInHierarchy);
+        Const.isAnother = false;
 
         SaveData.SetString("lang", "jp");
         GameManager gm = Title();
@@ -260,6 +264,7 @@ public class MainTests : GameTest {
         Engine.Run(4);
         Assert.Equal("Language added dialog message", Text("Message"));
         Assert.Equal(1, dialog.alpha);
+        Assert.False(Driver.Click("CreditButton")); // the message's ScreenButton takes the taps
         Click("ScreenButton", 1.1f);
         Assert.True(dialog.alpha == 0 && story.Title1.activeInHierarchy);
         Assert.DoesNotContain("ScreenButton clicked, Title", log);

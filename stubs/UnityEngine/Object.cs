@@ -158,6 +158,11 @@ namespace UnityEngine {
             return t;
         }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+        public void SetAsLastSibling() {
+            if (parentTransform == null) return;
+            parentTransform.children.Remove(this);
+            parentTransform.children.Add(this);
+        }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) {
