@@ -55,9 +55,7 @@ public static class Driver {
 
     /// <summary>A tap that lands on the topmost active button named name and runs its onClick; "name#n" picks the n-th of that name.</summary>
     public static bool Click(string name) {
-        string[] parts = name.Split('#');
-        Button[] found = Find<Button>(parts[0]).ToArray();
-        Button button = parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1]) - 1) : found.LastOrDefault();
+        Button button = Named<Button>(name, true);
         bool hit = button != null && Clickable(button);
         if (!hit) Console.WriteLine("click " + name + ": " + (button == null ? "no such button" : "blocked"));
         Engine.MouseDown(Center(true), Center(false));
@@ -104,13 +102,16 @@ public static class Driver {
         }
     }
 
-    static T Pick<T>(string name) where T : Component {
+    /// <summary>"name#n" is the n-th active one of that name; a plain name the first, or the topmost.</summary>
+    static T Named<T>(string name, bool topmost) where T : Component {
         string[] parts = name.Split('#');
         T[] found = Find<T>(parts[0]).ToArray();
-        int index = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
-        if (index >= found.Length) throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
-        return found[index];
+        if (parts.Length > 1) return found.ElementAtOrDefault(int.Parse(parts[1]) - 1);
+        return topmost ? found.LastOrDefault() : found.FirstOrDefault();
     }
+
+    static T Pick<T>(string name) where T : Component =>
+        Named<T>(name, false) ?? throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
 
     /// <summary>Active objects in drawing order: a later one is drawn above an earlier one.</summary>
     static IEnumerable<GameObject> All() {

@@ -72,14 +72,14 @@ public static class SceneKit {
 
     /// <summary>
     /// Gives each public GameObject or Component field still unassigned an object named after the
-    /// field, under parent (UI objects get a CanvasGroup); lists left null become empty lists.
+    /// field, under parent (a GameObject as a panel with a CanvasGroup); lists left null become empty lists.
     /// </summary>
-    public static void Fill(Component c, GameObject parent, bool ui = true) {
+    public static void Fill(Component c, GameObject parent) {
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
             if (f.DeclaringType.Namespace != null || f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object o && o == null)) continue;
             Type t = f.FieldType;
             if (t == typeof(GameObject)) {
-                f.SetValue(c, ui ? Panel(f.Name, parent) : Obj(f.Name, parent));
+                f.SetValue(c, Panel(f.Name, parent));
             } else if (typeof(Component).IsAssignableFrom(t)) {
                 f.SetValue(c, Obj(f.Name, parent).AddComponent(t));
             } else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {

@@ -89,7 +89,6 @@ public static partial class Scenes {
         foreach (string code in Const.langCode.Where(c => c != "jpkn")) Button(code, selector.Window, () => selector.SelectLanguage(code));
         Button("TranslationFormButton", selector.Window, form.OpenWindow);
         Button("LanguageCloseButton", selector.Window, selector.CloseWindow);
-        story.Title1.GetComponent<Title>().Menu.AddComponent<Button>();
         Button("LanguageButton", story.Title1.GetComponent<Title>().Menu, () => selector.Window.SetActive(true));
         gm.FadeScreen = Panel("FadeScreen", gm.Canvas);
         gm.FadeScreen.AddComponent<Image>().color = Color.black;
@@ -177,6 +176,15 @@ public static partial class Scenes {
         story.Credit2 = Panel("Credit2", s);
         story.Policy = Panel("Policy", s);
         foreach (GameObject panel in new[] { story.Credit1, story.Credit2, story.Policy }) Button("TitleButton", panel, () => story.OnClick("Title"));
+        story.Credit_jp = Panel("Credit_jp", story.Credit1);
+        story.Credit_en = Panel("Credit_en", story.Credit1);
+        story.Credit2_jp = Panel("Credit2_jp", story.Credit2);
+        story.Credit2_en = Panel("Credit2_en", story.Credit2);
+        story.Policy_Jp = Panel("Policy_Jp", story.Policy);
+        story.Policy_En = Panel("Policy_En", story.Policy);
+        story.EndingText1 = Panel("EndingText1", story.Ending1);
+        story.EndingText2 = Panel("EndingText2", story.Ending1);
+        story.EndingText3 = Panel("EndingText3", story.Ending1);
         BuildShop(story);
         story.CM = Panel("CM", s);
         Localized(story.CM, "CMText", "CMCredit");
@@ -184,14 +192,6 @@ public static partial class Scenes {
         story.RollingPanda = Panel("RollingPanda", s, false);
         story.RollingDeepOne = Panel("RollingDeepOne", s, false);
         Fill(story, s);
-        story.Credit_jp.transform.SetParent(story.Credit1.transform, false);
-        story.Credit_en.transform.SetParent(story.Credit1.transform, false);
-        story.Credit2_jp.transform.SetParent(story.Credit2.transform, false);
-        story.Credit2_en.transform.SetParent(story.Credit2.transform, false);
-        story.Policy_Jp.transform.SetParent(story.Policy.transform, false);
-        story.Policy_En.transform.SetParent(story.Policy.transform, false);
-        foreach (GameObject text in new[] { story.EndingText1, story.EndingText2, story.EndingText3 })
-            text.transform.SetParent(story.Ending1.transform, false);
         foreach (Transform panel in s.transform)
             if (panel.name != "Back" && panel.name != "StorySelect") panel.gameObject.SetActive(false);
         return story;
@@ -209,7 +209,7 @@ public static partial class Scenes {
     static GameObject BuildEnding(string name, GameObject parent, IEnumerable<string> texts, params string[] logo) {
         GameObject panel = Panel(name, parent);
         var ending = panel.AddComponent<Ending>();
-        Panel("Back", panel).AddComponent<RectTransform>();
+        Panel("Back", panel);
         ending.EndingLogo = Panel("EndingLogo", panel);
         Localizer localizer = Localized(panel, texts.Concat(logo).ToArray());
         ending.textList = localizer.labelList.Take(texts.Count()).Select(l => l.gameObject).ToList();

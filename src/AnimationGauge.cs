@@ -12,8 +12,6 @@ public class AnimationGauge : MonoBehaviour {
 
     void Update() {
         float target = Mathf.Clamp((float)this.Value / this.max, 0f, 1f);
-        float diff = target - this.Fill.fillAmount;
-        float step = speed * Time.deltaTime;
-        this.Fill.fillAmount = Mathf.Abs(diff) <= step ? target : this.Fill.fillAmount + (diff > 0 ? step : -step);
+        this.Fill.fillAmount = Mathf.MoveTowards(this.Fill.fillAmount, target, speed * Time.deltaTime);
     }
 }

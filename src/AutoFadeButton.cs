@@ -24,9 +24,7 @@ public class AutoFadeButton : MonoBehaviour {
             if (this.timer <= 0) this.FadeTo(this.fadeAlpha, 1f);
         }
         CanvasGroup group = GetComponent<CanvasGroup>();
-        float diff = this.target - group.alpha;
-        float step = this.speed * Time.deltaTime;
-        group.alpha = Mathf.Abs(diff) <= step ? this.target : group.alpha + (diff > 0 ? step : -step);
+        group.alpha = Mathf.MoveTowards(group.alpha, this.target, this.speed * Time.deltaTime);
     }
 
     void FadeTo(float alpha, float duration) {

@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public static class Extensions {
-    static System.Random random = new System.Random();
-
     // 子孫を深さ優先で探す (非アクティブも含む)
     public static GameObject FindInChildren(this Transform self, string name) {
         foreach (Transform child in self) {
@@ -139,7 +137,7 @@ public static class Extensions {
     public static List<T> Shuffle<T>(this List<T> self) {
         List<T> list = new List<T>(self);
         for (int i = list.Count - 1; i > 0; i--) {
-            int j = random.Next(i + 1);
+            int j = Basic.GetRandom(0, i);
             T tmp = list[i];
             list[i] = list[j];
             list[j] = tmp;

@@ -62,10 +62,8 @@ public abstract class GameTest : IDisposable {
     }
 
     /// <summary>The component on the scene object of that name, active or not.</summary>
-    protected static T Find<T>(string name) where T : Component {
-        IEnumerable<GameObject> Walk(GameObject g) => new[] { g }.Concat(g.transform.Cast<Transform>().SelectMany(t => Walk(t.gameObject)));
-        return Engine.SceneRoots().SelectMany(Walk).Where(g => g.name == name).Select(g => g.GetComponent<T>()).First(c => c != null);
-    }
+    protected static T Find<T>(string name) where T : Component =>
+        Engine.Walk(Engine.SceneRoots()).Where(g => g.name == name).Select(g => g.GetComponent<T>()).First(c => c != null);
 
     protected static string Text(string name) => Find<UnityEngine.UI.Text>(name).text;
 }

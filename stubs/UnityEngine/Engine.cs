@@ -20,7 +20,7 @@ namespace UnityEngine {
         internal static readonly List<Action> endOfFrame = new List<Action>();
         static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static readonly List<Component> deferred = new List<Component>();
         static int deferDepth;
         static int pendingScene = -1;
@@ -214,7 +214,7 @@ namespace UnityEngine {
         }
 
         internal static MethodInfo FindMethod(Type type, string name, bool coroutine) {
-            string key = type.FullName + ":" + name + ":" + coroutine;
+            var key = (type, name, coroutine);
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
