@@ -13,7 +13,10 @@ using static SceneKit;
 public static partial class Scenes {
     public static void Register() {
         RegisterPrefabs();
-        Engine.RegisterScene(0, "Start", () => new GameObject("GameManager").AddComponent<GameManager>());
+        Engine.RegisterScene(0, "Start", () => {
+            new GameObject("GameManager").AddComponent<GameManager>();
+            Add<Text>("FPSCounter").gameObject.AddComponent<UniFPSCounter>();
+        });
         Engine.RegisterScene(1, "Main", () => BuildMain(typeof(GameManager)));
         Engine.RegisterScene(2, "Shooter", BuildShooter);
     }
@@ -42,6 +45,7 @@ public static partial class Scenes {
         rig.transform.position = new Vector3(0, 0, -10);
         gm.GameCamera = Add<Camera>("Main Camera", rig);
         gm.GameCamera.tag = "MainCamera";
+        gm.GameCamera.gameObject.AddComponent<StableAspect>();
         gm.oldScreen = gm.GameCamera.gameObject.AddComponent<OLDTVScreen>();
         gm.UICamera = Add<Camera>("UICamera");
         gm.UICamera.orthographicSize = 4.8f;
@@ -86,7 +90,9 @@ public static partial class Scenes {
         var form = BuildTranslationForm(gm, selector);
         selector.Window = Panel("LanguageWindow", gm.Canvas, false);
         Localized(selector.Window, "TranslationHelp", "TranslationFormButton");
-        foreach (string code in Const.langCode.Where(c => c != "jpkn")) Button(code, selector.Window, () => selector.SelectLanguage(code));
+        var shop = story.Shop.GetComponent<Shop>();
+        foreach (string code in Const.langCode.Where(c => c != "jpkn"))
+            Button(code, selector.Window, () => selector.SelectLanguage(code)).onClick.AddPersistentListener(() => shop.SetPrice(code));
         Button("TranslationFormButton", selector.Window, form.OpenWindow);
         Button("LanguageCloseButton", selector.Window, selector.CloseWindow);
         Button("LanguageButton", story.Title1.GetComponent<Title>().Menu, () => selector.Window.SetActive(true));
@@ -211,8 +217,11 @@ public static partial class Scenes {
         var ending = panel.AddComponent<Ending>();
         Panel("Back", panel);
         ending.EndingLogo = Panel("EndingLogo", panel);
-        Localizer localizer = Localized(panel, texts.Concat(logo).ToArray());
-        ending.textList = localizer.labelList.Take(texts.Count()).Select(l => l.gameObject).ToList();
+        Localizer localizer = Localized(panel, texts.ToArray());
+        ending.textList = localizer.labelList.Select(l => l.gameObject).ToList();
+        // The logo's texts show as the logo fades in.
+        localizer.idList.AddRange(logo);
+        localizer.labelList.AddRange(logo.Select(id => Label(id, ending.EndingLogo)));
         ending.EndingLogoText = localizer.labelList.Last().gameObject;
         Fill(ending, panel);
         return panel;
@@ -225,7 +234,8 @@ public static partial class Scenes {
         shop.buttonLabels = new List<Text>();
         story.Shop = panel;
         story.ShopContent1 = Panel("ShopContent1", panel);
-        story.ShopText = Label("ShopText", story.ShopContent1);
+        Localizer texts = Localized(story.ShopContent1, "ShopText");
+        story.ShopText = texts.labelList[0];
         var buttons = new List<Button>();
         for (int i = 1; i <= 3; i++) {
             Button button = LabelButton<Button>("PurchaseButton" + i, story.ShopContent1);
@@ -246,14 +256,15 @@ public static partial class Scenes {
         story.Sumi3 = Obj("Sumi3", story.ShopContent1);
         story.ShopRestoreButton = Button("RestoreButton", story.ShopContent1, shop.Restore).gameObject;
         story.AdButtonText1 = Label("Text", Button("AdButton", story.ShopContent1, shop.ShowUnityAds).gameObject);
-        Button("TVOffButton", story.ShopContent1, story.TVOff);
+        texts.idList.AddRange(new[] { "AdButton", "RestoreButton", "TVOff" });
+        texts.labelList.AddRange(new[] { story.AdButtonText1, Label("Text", story.ShopRestoreButton), Label("Text", Button("TVOffButton", story.ShopContent1, story.TVOff).gameObject) });
         story.ShopContent2 = Panel("ShopContent2", panel);
         story.Teardrop = Obj("Teardrop", story.ShopContent2);
         story.Heart = Obj("Heart", story.ShopContent2);
         story.ShopContent3 = Panel("ShopContent3", panel);
-        story.AdButtonText2 = Label("AdText", story.ShopContent3);
-        Localizer thanks = Localized(story.ShopContent3, "ThanksMessage", "ThanksText", "AnotherButton");
-        thanks.labelList[2].gameObject.AddComponent<Button>().onClick.AddPersistentListener(story.AnotherStory);
+        Localizer thanks = Localized(story.ShopContent3, "AdText", "ThanksMessage", "ThanksText", "AnotherButton");
+        story.AdButtonText2 = thanks.labelList[0];
+        thanks.labelList[3].gameObject.AddComponent<Button>().onClick.AddPersistentListener(story.AnotherStory);
     }
 
     static GameObject BuildEndroll(GameManager gm, GameObject parent) {

@@ -104,11 +104,14 @@ public static partial class Scenes {
         foreach (string part in new[] { "Beam", "Edge1", "Edge2", "Center" })
             Add<SpriteRenderer>(part, beam.gameObject);
         beam.transform.Find("Beam").gameObject.AddComponent<Collider2D>();
+        // The body hands the child's contacts to Laser.
+        beam.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
         player.Beam = beam.gameObject;
 
         Label("WeaponText", gm.Canvas);
         Label("DamageText", gm.Canvas);
-        Button("WeaponButton", gm.Canvas, player.ChangeWeapon);
+        Add<Image>("Circle", Button("WeaponButton", gm.Canvas, player.ChangeWeapon).gameObject).gameObject.AddComponent<ButtonCircle>();
+        Add<Image>("WCloud", gm.Canvas).gameObject.AddComponent<WCloud>();
         Button("DamageButton", gm.Canvas, player.ChangeDamage);
     }
 

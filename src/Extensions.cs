@@ -118,12 +118,12 @@ public static class Extensions {
     // 読めないときは 0
     public static float AsFloat(this string self) {
         float value;
-        return float.TryParse((self ?? string.Empty).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0f;
+        return float.TryParse(self, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0f;
     }
 
     public static int AsInt(this string self) {
         int value;
-        return int.TryParse((self ?? string.Empty).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
+        return int.TryParse(self, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
     }
 
     // 子をすべて破棄する (破棄はフレームの終わり)

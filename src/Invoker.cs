@@ -8,12 +8,7 @@ public class Invoker : MonoBehaviour {
     static Invoker instance;
 
     public static void InvokeDelayed(Invokable func, float sec) {
-        if (instance == null) {
-            instance = (Invoker)FindObjectOfType(typeof(Invoker));
-            if (instance == null) {
-                instance = new GameObject("Invoker").AddComponent<Invoker>();
-            }
-        }
+        if (instance == null) instance = (Invoker)FindObjectOfType(typeof(Invoker));
         instance.StartCoroutine(instance.DoInvoke(func, sec));
     }
 

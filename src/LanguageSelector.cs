@@ -25,18 +25,15 @@ public class LanguageSelector : MonoBehaviour
 	public GameObject Window;
 
 	/// <summary>
-	/// Unknown codes change nothing. Otherwise the language is saved and every registered
-	/// Localizer that still exists is relabelled at once.
+	/// The language is saved and every registered Localizer is relabelled at once.
 	/// </summary>
 	public void SelectLanguage(string code)
 	{
-		if (!Const.langCode.Contains(code))
-			return;
 		Const.lang = code;
 		SaveData.SetString("lang", code);
 		SaveData.Save();
 		foreach (Localizer l in localizerList.ToArray()) {
-			if (l != null) l.Localize(code);
+			l.Localize(code);
 		}
 	}
 

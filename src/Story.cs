@@ -494,7 +494,7 @@ public class Story : MonoBehaviour {
         // Leaving the alternate story keeps it only if a purchase has been saved.
         if (!SaveData.GetBool("purchase"))
           Const.isAnother = false;
-        GameManager.Instance.Reload(false);
+        GameManager.Instance.Reload(Const.isAnother);
       } else {
         // Debug builds always take the ad path.
         if (SaveData.GetBool("purchase") && !Debug.isDebugBuild) {

@@ -2,12 +2,10 @@ using UnityEngine;
 
 // オン/オフ表示の切り替えスイッチ
 public class ToggleSwitch : MonoBehaviour {
-  public bool isOn;
   public GameObject On;
   public GameObject Off;
 
   public void Set(bool value) {
-    isOn = value;
     On.SetActive(value);
     Off.SetActive(!value);
   }

@@ -33,6 +33,7 @@ public class UniFPSCounter : MonoBehaviour
     if ((double)elapsedTime > 1.0)
     {
       frameRate = Math.Round(frameCount / elapsedTime, 1, MidpointRounding.AwayFromZero);
+      label.text = frameRate.ToString();
       frameCount = 0;
       elapsedTime = 0f;
     }

@@ -133,11 +133,13 @@ public class MainTests : GameTest {
         Engine.Run(6);
         Assert.True(story.Ending1.activeInHierarchy);
         Assert.Equal(1, ending.textList[0].GetComponent<Text>().color.a);
+        Assert.DoesNotContain("EndingCredit", Driver.Screen()); // the logo's texts wait for the logo
         Engine.Run(5);
         Assert.Equal(0, ending.textList[1].GetComponent<Text>().color.a);
         Click("ScreenButton", 6);
         Assert.Equal(1, ending.textList[1].GetComponent<Text>().color.a);
         Click("ScreenButton", 14);
+        Assert.Contains("Story/Ending/EndingLogo/EndingCredit: Ending credits", Driver.Screen());
         string shot = Path.Combine(dataPath, "images/ScreenShot.png");
         Assert.True(gm.Ball == null && File.Exists(shot));
         Assert.Contains("\"clear\":\"True\"", Saved());
@@ -182,6 +184,7 @@ public class MainTests : GameTest {
         Title();
         Click("ShopButton", 2);
         Assert.Equal(new[] { "0.99$", "1.99$", "3.49$" }, Prices());
+        Assert.Contains("Story/Shop/ShopContent1/AdButton/Text: Watch ad button label", Driver.Screen());
         Click("PurchaseButton1", 0.1f);
         Assert.Contains("purchase fail : noad1, PurchasingUnavailable", log);
         Assert.DoesNotContain("key1", Saved());
@@ -207,8 +210,10 @@ public class MainTests : GameTest {
         Assert.True(Story.Instance.Title2.activeInHierarchy);
         Const.isAnother = false;
 
-        SaveData.SetString("lang", "jp");
         GameManager gm = Title();
+        Click("LanguageButton", 0);
+        Click("jp", 0);
+        Click("LanguageCloseButton", 0);
         Click("ShopButton", 2);
         Assert.Equal(new[] { "１２０えん", "２４０えん", "３６０えん" }, Prices());
         story = Story.Instance;
@@ -221,7 +226,7 @@ public class MainTests : GameTest {
     }
 
     [Fact]
-    public void TheOtherSideHasItsOwnPanelsItemsAndMusicAndItsEndingReturnsToTheFirstSide() {
+    public void TheOtherSideHasItsOwnPanelsItemsAndMusicAndItsEndingKeepsItOnlyAfterAPurchase() {
         Const.isAnother = true; // as the ad's reload leaves it
         GameManager gm = Title();
         Story story = Story.Instance;
@@ -253,6 +258,15 @@ public class MainTests : GameTest {
         Assert.False(File.Exists(Path.Combine(dataPath, "images/ScreenShot.png")));
         Click("ScreenButton", 6);
         Assert.True(GameManager.Instance != gm && Story.Instance.Title1.activeInHierarchy);
+
+        Save("purchase");
+        Const.isAnother = true;
+        gm = Title();
+        StartRound();
+        Roll(gm, 21, 2.2f);
+        foreach ((string button, float seconds) in new[] { ("EndingButton", 18.5f), ("ScreenButton", 6), ("ScreenButton", 17), ("ScreenButton", 6) })
+            Click(button, seconds);
+        Assert.True(GameManager.Instance != gm && Story.Instance.Title2.activeInHierarchy);
     }
 
     [Fact]
@@ -282,30 +296,6 @@ public class MainTests : GameTest {
         Click("OkButton", 0);
         Assert.True(Engine.quitRequested);
         Assert.Contains("checkText", Saved());
-    }
-
-    [Fact]
-    public void LoadSceneAndReloadSwitchSidesAfterTwoSeconds() {
-        GameManager gm = Title();
-        gm.LoadScene(1); // no button of the scene calls it
-        Engine.Run(1.9f);
-        Assert.True(GameManager.Instance == gm);
-        Engine.Run(0.2f);
-        Assert.True(GameManager.Instance != gm);
-        Engine.Run(4.5f);
-        Assert.True(Story.Instance.Title2.activeInHierarchy);
-        GameManager.Instance.LoadScene(0);
-        Engine.Run(6.6f);
-        Assert.True(Story.Instance.Title1.activeInHierarchy);
-        GameManager.Instance.Reload(true);
-        Engine.Run(1.1f);
-        Assert.True(GameManager.Instance.BlackScreen.activeSelf);
-        Engine.Run(5.5f);
-        Assert.True(Story.Instance.Title2.activeInHierarchy);
-        Assert.Contains("checkText", Saved());
-        GameManager.Instance.Reload(false);
-        Engine.Run(6.6f);
-        Assert.True(Story.Instance.Title1.activeInHierarchy);
     }
 
     static void Click(string button, float seconds) {

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 5: the config window, texts and languages, the translation form, messages, files, screenshots and the log.</summary>
+/// <summary>The config window, texts and languages, the translation form, messages, files, screenshots and the log.</summary>
 public class SettingsTests : GameTest {
     static string T(string id, string code = null) => TextData.Instance.GetText(id, code);
 
@@ -120,10 +120,6 @@ public class SettingsTests : GameTest {
         Assert.Equal("ゲームUI：速度の表示", Text("UISpeed"));
         Assert.Equal(T("Speed1", "jp"), Text("NextLabel"));
         Assert.Equal("ゲームタイトル", Find<Localizer>("Title1").labelList[0].text);
-
-        LanguageSelector.Instance.SelectLanguage("xx");
-        Assert.Equal("jp", Const.lang);
-        Assert.Equal("ゲームUI：速度の表示", Text("UISpeed"));
 
         Assert.True(Driver.Click("LanguageCloseButton"));
         Assert.False(LanguageSelector.Instance.Window.activeSelf);

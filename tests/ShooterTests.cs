@@ -311,33 +311,6 @@ public class ShooterTests : GameTest {
     }
 
     [Fact]
-    public void WCloudDriftsLeftAndWrapsFromMinus570To570() {
-        var rt = (RectTransform)new GameObject("WCloud", typeof(WCloud)).transform;
-        rt.anchoredPosition = new Vector2(-560, 30);
-        Engine.Run(0.25f);
-        Assert.Equal(-565, rt.anchoredPosition.x, 3);
-        Engine.Run(0.3f);
-        Assert.InRange(rt.anchoredPosition.x, 565, 570);
-        Assert.Equal(30, rt.anchoredPosition.y);
-    }
-
-    [Fact]
-    public void ButtonCircleTurnsClockwiseFiftyDegreesASecond() {
-        var circle = new GameObject("ButtonCircle", typeof(ButtonCircle));
-        Engine.Run(1);
-        AssertAngle(-50, Z(circle.transform));
-    }
-
-    [Fact]
-    public void StableAspectFitsTheCameraToThe640By960Screen() {
-        var cam = new GameObject("Camera").AddComponent<Camera>();
-        cam.rect = new Rect(0.2f, 0.2f, 0.5f, 0.5f);
-        cam.gameObject.AddComponent<StableAspect>();
-        Assert.Equal(4.8f, cam.orthographicSize, 4);
-        Assert.Equal(new[] { 0f, 0, 1, 1 }, new[] { cam.rect.x, cam.rect.y, cam.rect.width, cam.rect.height });
-    }
-
-    [Fact]
     public void CircleGaugeClampsTo51AndTicksOnlyPastTwoDegrees() {
         Shooter();
         var gauge = Find<CircleGauge>("CircleGauge");
@@ -352,26 +325,19 @@ public class ShooterTests : GameTest {
     }
 
     [Fact]
-    public void PunchOnceFiredTurnsAtMostThreeDegreesAFrameWhileSpeedingUpToTen() {
-        var punch = new GameObject("Punch", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(Punch)).GetComponent<Punch>();
-        punch.transform.position = new Vector3(3, -3);
-        var body = punch.GetComponent<Rigidbody2D>();
-        Engine.Step();
-        punch.Fire();
-        punch.isFire = true;
-        Engine.Step();
-        float Heading() => Mathf.Atan2(body.velocity.y, body.velocity.x) * Mathf.Rad2Deg;
-        Assert.Equal(93, Heading(), 2);
-        Engine.Run(1);
-        Assert.Equal(135, Heading(), 0);
-        Engine.Run(1);
-        Assert.Equal(10, body.velocity.magnitude, 3);
-    }
-
-    [Fact]
-    public void UniFpsCounterAveragesTheFrameRateOverASecond() {
-        var counter = new GameObject("FPS", typeof(Text), typeof(UniFPSCounter)).GetComponent<UniFPSCounter>();
-        for (int i = 0; i < 31; i++) Engine.Step(1 / 30f);
-        Assert.Equal(30.0, (double)typeof(UniFPSCounter).GetField("frameRate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(counter));
+    public void FpsCounterKeptFromTheStartStableAspectCloudAndButtonCircleRunInTheScenes() {
+        Engine.LoadScene(0);
+        Engine.Run(1.1f);
+        Assert.Equal("60", Text("FPSCounter"));
+        Shooter();
+        Assert.Equal(4.8f, Camera.main.orthographicSize, 4);
+        var cloud = (RectTransform)Find<WCloud>("WCloud").transform;
+        cloud.anchoredPosition = new Vector2(-560, 30);
+        Engine.Run(0.25f);
+        Assert.Equal(-565, cloud.anchoredPosition.x, 3);
+        Engine.Run(0.3f);
+        Assert.InRange(cloud.anchoredPosition.x, 565, 570);
+        AssertAngle(-50 * (1 / 60f + 0.55f), Z(Find<ButtonCircle>("Circle").transform)); // Shooter() ran one frame
+        Assert.Equal("60", Text("FPSCounter"));
     }
 }

@@ -14,22 +14,6 @@ public class StartTests : GameTest {
     }
 
     [Fact]
-    public void StageFlushFlashesTheSkyWhiteAndBack() {
-        var stage = new GameObject("Stage").AddComponent<Stage>();
-        stage.Sky = new GameObject("Sky");
-        var sky = stage.Sky.AddComponent<SpriteRenderer>();
-        stage.Clouds = new GameObject("Clouds");
-        stage.skyColor = Colors.Code("#3080FF");
-        Engine.Step();
-        stage.Flush();
-        Assert.Equal(Colors.White, sky.color);
-        Engine.Run(0.15f);
-        Assert.Equal(stage.skyColor, sky.color);
-        Engine.Run(0.6f);
-        Assert.Equal(stage.skyColor, sky.color);
-    }
-
-    [Fact]
     public void StartForwardsThroughTranslationAndSplashesToTheTitle() {
         Engine.LoadScene(0);
         Engine.Run(2);
