@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening {
-    public enum Ease { Unset, Linear, OutQuad, OutCubic }
+    public enum Ease { Linear, OutQuad, OutCubic }
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum RotateMode { Fast, FastBeyond360 }
 
@@ -88,8 +88,6 @@ namespace DG.Tweening {
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) => Make(null, getter, setter, endValue, duration, Lerp);
-        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) => Make(null, getter, setter, endValue, duration, Lerp);
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) => Make(null, getter, setter, endValue, duration, Lerp);
         internal static Tweener To(object target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) => Make(target, getter, setter, endValue, duration, Lerp);
         internal static Tweener To(object target, DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) => Make(target, getter, setter, endValue, duration, Lerp);
         internal static Tweener To(object target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) => Make(target, getter, setter, endValue, duration, Lerp);

@@ -6,7 +6,7 @@ namespace GoogleMobileAds.Api {
     public class BannerView { }
 
     public class AdFailedToLoadEventArgs : EventArgs {
-        public string Message { get; set; }
+        public string Message { get; }
     }
 
     public class AdRequest {

@@ -44,10 +44,6 @@ namespace NCMB {
         public static object Value(JsonData d) {
             if (d == null) return null;
             if (d.IsString) return (string)d;
-            if (d.IsInt) return (int)d;
-            if (d.IsLong) return (long)d;
-            if (d.IsDouble) return (double)d;
-            if (d.IsBoolean) return (bool)d;
             return d;
         }
     }
@@ -109,8 +105,7 @@ namespace NCMB {
             return this;
         }
 
-        object Key(NCMBObject o) =>
-            orderKey == "createDate" ? o.CreateDate : orderKey == "objectId" ? o.ObjectId : o[orderKey];
+        object Key(NCMBObject o) => o.CreateDate;
 
         // Calls back before returning: with the class's objects (none when the class has no folder), or with the error.
         public void FindAsync(NCMBQueryCallback<T> callback) {

@@ -4,11 +4,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Purchasing {
     public enum PurchaseFailureReason {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+        PurchasingUnavailable
     }
 
-    public enum AppStore { NotSpecified, GooglePlay, AmazonAppStore, AppleAppStore }
+    public enum AppStore { NotSpecified, AmazonAppStore }
 
     public class ProductDefinition {
         public ProductDefinition(string id) { this.id = id; }

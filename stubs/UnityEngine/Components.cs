@@ -4,7 +4,6 @@ using System;
 
 namespace UnityEngine {
     public class Camera : Behaviour {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0, 0, 1, 1);
 
@@ -24,7 +23,7 @@ namespace UnityEngine {
             return new Vector3(pos.x + (vx * 2 - 1) * orthographicSize * w / h, pos.y + (vy * 2 - 1) * orthographicSize, pos.z + p.z);
         }
 
-        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.rotation * Vector3.forward);
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)));
     }
 
     public class Renderer : Component {
@@ -33,7 +32,6 @@ namespace UnityEngine {
     }
 
     public class SpriteRenderer : Renderer {
-        public Sprite sprite;
         public Color color = Color.white;
         public bool flipX;
     }
@@ -55,15 +53,12 @@ namespace UnityEngine {
         public void AddForce(Vector3 force) => velocity += force * (Time.fixedDeltaTime / mass);
     }
 
-    public class Collider2D : Behaviour {
-        public bool isTrigger;
-    }
+    public class Collider2D : Behaviour { }
 
     /// <summary>A contact as the physics engine reports it; a test builds one to play a collision.</summary>
     public class Collision2D {
         public Collision2D(GameObject other) { gameObject = other; }
         public GameObject gameObject { get; }
-        public Collider2D collider => gameObject.GetComponent<Collider2D>();
     }
 
     public class CanvasGroup : Behaviour {
@@ -93,7 +88,6 @@ namespace UnityEngine {
             isPlaying = true;
             paused = false;
         }
-        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
         public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
     }
 }

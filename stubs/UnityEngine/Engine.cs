@@ -26,7 +26,6 @@ namespace UnityEngine {
         static int pendingScene = -1;
         static double fixedTime;
         internal static bool buildingAsset;
-        internal static int sceneIndex = -1;
         internal static string sceneName = "";
 
         /// <summary>Set by Application.Quit.</summary>
@@ -56,7 +55,6 @@ namespace UnityEngine {
                 throw new ArgumentException("Scene " + index + " is not registered");
             foreach (GameObject root in roots.ToArray())
                 if (!keptOnLoad.Contains(root)) DestroyNow(root);
-            sceneIndex = index;
             sceneName = scene.Key;
             deferDepth++;
             try {
@@ -71,7 +69,6 @@ namespace UnityEngine {
         /// <summary>Runs one frame of dt seconds (scaled by Time.timeScale).</summary>
         public static void Step(float dt = 1f / 60f) {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
             float delta = dt * Time.timeScale;
             Time.timeAsDouble += delta;
@@ -126,7 +123,6 @@ namespace UnityEngine {
             pendingScene = -1;
             fixedTime = 0;
             buildingAsset = false;
-            sceneIndex = -1;
             sceneName = "";
             quitRequested = false;
             Time.Reset();

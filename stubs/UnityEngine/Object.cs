@@ -49,7 +49,6 @@ namespace UnityEngine {
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
             this.name = name;
             isAsset = Engine.buildingAsset;
@@ -75,14 +74,12 @@ namespace UnityEngine {
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type) {
             var c = (Component)Activator.CreateInstance(type, true);
             Engine.Attach(this, c);
             return c;
         }
-        public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string name) =>
             Engine.Walk(Engine.SceneRoots()).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -95,8 +92,6 @@ namespace UnityEngine {
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public bool CompareTag(string t) => go.tag == t;
     }
 
     public class Behaviour : Component {
@@ -122,7 +117,6 @@ namespace UnityEngine {
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
         public Vector3 position {
             get => parentTransform == null ? localPos : parentTransform.TransformPoint(localPos);
@@ -135,7 +129,6 @@ namespace UnityEngine {
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p) {
@@ -145,7 +138,7 @@ namespace UnityEngine {
 
         public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
 
-        public Transform parent { get => parentTransform; set => SetParent(value, true); }
+        public Transform parent => parentTransform;
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];

@@ -39,7 +39,6 @@ namespace UnityEngine.Events {
     }
 
     public class UnityEvent<T0> : UnityEventBase {
-        public void AddListener(UnityAction<T0> call) => Add(call, false);
         public void AddPersistentListener(UnityAction<T0> call) => Add(call, true);
         /// <summary>A scene may wire a method that takes no argument.</summary>
         public void AddPersistentListener(UnityAction call) => Add(call, true);
@@ -52,7 +51,6 @@ namespace UnityEngine.Events {
     }
 
     public class UnityEvent<T0, T1> : UnityEventBase {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call, false);
         public void AddPersistentListener(UnityAction<T0, T1> call) => Add(call, true);
         public void Invoke(T0 arg0, T1 arg1) {
             foreach (UnityAction<T0, T1> call in Calls()) call(arg0, arg1);
@@ -115,7 +113,6 @@ namespace UnityEngine.UI {
         public class OptionData {
             public string text;
             public OptionData() { }
-            public OptionData(string text) { this.text = text; }
         }
         public class DropdownEvent : UnityEvent<int> { }
 
