@@ -57,9 +57,6 @@ namespace UnityEngine {
             components.Add(t);
             Engine.AddRoot(this);
         }
-        public GameObject(string name, params Type[] types) : this(name) {
-            foreach (Type type in types) AddComponent(type);
-        }
 
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
