@@ -94,18 +94,17 @@ namespace NCMB {
 
     public class NCMBQuery<T> where T : NCMBObject {
         readonly string className;
-        string orderKey;
+        bool newestFirst;
 
         public NCMBQuery(string className) { this.className = className; }
 
         public int Limit { get; set; } = 100;
 
+        // The code orders by "createDate" alone.
         public NCMBQuery<T> OrderByDescending(string key) {
-            orderKey = key;
+            newestFirst = true;
             return this;
         }
-
-        object Key(NCMBObject o) => o.CreateDate;
 
         // Calls back before returning: with the class's objects (none when the class has no folder), or with the error.
         public void FindAsync(NCMBQueryCallback<T> callback) {
@@ -116,7 +115,7 @@ namespace NCMB {
                 IEnumerable<NCMBObject> all = Directory.Exists(folder)
                     ? Directory.GetFiles(folder, "*.json").OrderBy(f => f, StringComparer.Ordinal).Select(f => NCMBObject.Read(className, f)).ToList()
                     : new List<NCMBObject>();
-                if (orderKey != null) all = all.OrderByDescending(Key, Comparer<object>.Default).ToList();
+                if (newestFirst) all = all.OrderByDescending(o => o.CreateDate).ToList();
                 list = all.Take(Limit).Cast<T>().ToList();
             } catch (Exception e) {
                 error = new NCMBException("NCMB query on " + className + " failed: " + e.Message, e);
