@@ -80,10 +80,11 @@ public class AdMob : MonoBehaviour
         {
             time += Time.deltaTime;
             // The loop polls once per frame and gives up after more than ten seconds of frame
-            // time.
+            // time, handing control back to the game as a closed ad does.
             if (time > 10)
             {
                 Debug.Log("Timeout");
+                GameManager.Instance.isLoadWait = false;
                 break;
             }
             if (_interstitial.IsLoaded())

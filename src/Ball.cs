@@ -248,8 +248,7 @@ public class Ball : MonoBehaviour
     var skyscale = charas[5].AsFloat();
     var skyY = charas[6].AsFloat();
     this.Sky.transform.localScale = new Vector3(skyscale, skyscale, 0);
-    // Sky Y comes from the scale column; the value read into skyY is not applied.
-    this.Sky.transform.localPosition = new Vector3(0, skyscale, 0);
+    this.Sky.transform.localPosition = new Vector3(0, skyY, 0);
     var radius = charas[7].AsFloat();
     var scale = charas[8].AsFloat();
     // At level 15 there is no next threshold, so nextSpeed and the labels keep their previous

@@ -183,15 +183,17 @@ public class BallGameManager : MonoBehaviour {
   IEnumerator DoShake(bool isBig)
   {
     Debug.Log("isBig : " + isBig);
-    // A big shake lifts the camera 0.2 units, a small one 0.05; tx is not applied.
+    // A big shake lifts the camera 0.2 units, a small one 0.05, from where the level put it; tx is
+    // not applied.
     float ty = isBig ? 0.2f : 0.05f;
     float tx = isBig ? 0.1f : 0.05f;
-    Vector2 tPos = new Vector2(0, ty);
+    Vector3 pos = GameCamera.transform.localPosition;
+    Vector3 tPos = pos + new Vector3(0, ty, 0);
     GameCamera.transform.DOLocalMove(tPos, 0.05f, false);
-    GameCamera.transform.DOLocalMove(Vector2.zero, 0.05f, false).SetDelay(0.05f);
+    GameCamera.transform.DOLocalMove(pos, 0.05f, false).SetDelay(0.05f);
     yield return new WaitForSeconds(0.1f);
-    // Snaps back to zero in case the tweens did not land exactly.
-    GameCamera.transform.localPosition = Vector3.zero;
+    // Snaps back in case the tweens did not land exactly.
+    GameCamera.transform.localPosition = pos;
     isShake = false;
   }
 

@@ -164,7 +164,8 @@ public class Dialog : MonoBehaviour
 
 	/// <summary>
 	/// Stays visible for at least 3 s. With isTapClose it then waits for Clicked, fades out over 1
-	/// s, and only then hides ScreenButton and calls TapCancel(false).
+	/// s (unless Select has taken the window), and only then hides ScreenButton and calls
+	/// TapCancel(false).
 	/// </summary>
 	IEnumerator DoShow() {
 		gameObject.Fade(1,1,true);
@@ -177,10 +178,12 @@ public class Dialog : MonoBehaviour
 		if (isTapClose) {
 			while (!isClicked) yield return 0;
 		}
-		gameObject.Fade(0,1,true);
+		if (!isSelectWindow) {
+			gameObject.Fade(0,1,true);
 
-		cv.blocksRaycasts = false;
-		cv.interactable = false;
+			cv.blocksRaycasts = false;
+			cv.interactable = false;
+		}
 
 		yield return new WaitForSeconds(1f);
 		ScreenButton.SetActive(false);

@@ -366,8 +366,8 @@ public class GameManager : MonoBehaviour {
         for (int i = 0; i < count; i++) {
             GameObject item = Basic.LoadPrefab(itemStr);
             item.transform.SetParent(this.Ground.transform);
-            float rangeX = Basic.GetRandom(0, 100) / 10;
-            float rangeY = Basic.GetRandom(-100, 100) / 10;
+            float rangeX = Basic.GetRandom(0, 100) / 10f;
+            float rangeY = Basic.GetRandom(-100, 100) / 10f;
             if (i < 2) { // ボールは必ず近くに出る
                 rangeX = 0;
                 rangeY = 1.0f;

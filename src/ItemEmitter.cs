@@ -111,8 +111,8 @@ public class ItemEmitter : MonoBehaviour {
             string hashTag = Const.isAnother ? "DeepOne" : "Panda";
             GameObject item = Basic.LoadPrefab(hashTag);
             item.transform.SetParent(this.transform);
-            var rangeX = Basic.GetRandom(50, 100) / 10;
-            var rangeY = Basic.GetRandom(-60, 40) / 10;
+            var rangeX = Basic.GetRandom(50, 100) / 10f;
+            var rangeY = Basic.GetRandom(-60, 40) / 10f;
             item.transform.localPosition = new Vector3(rangeX, rangeY, 0);
             var rangeDeg = Basic.GetRandom(0, 360);
             item.transform.Rotate(new Vector3(0, 0, rangeDeg));

@@ -94,7 +94,8 @@ public class L_Laser : MonoBehaviour
     // Uses transform.up after the rotation, so the laser starts along deg from the object's up
     // axis.
     rigid.velocity = base.transform.up.normalized * speed;
-    Object.Destroy(base.gameObject, 2f);
+    // A laser that reaches nothing in 2 s goes through Off too, so its target's lock is released.
+    Invoke("Off", 2f);
   }
 
   public void OnTriggerEnter2D(Collider2D collider)

@@ -279,10 +279,10 @@ public class Story : MonoBehaviour {
 
         ball.transform.DOMove(new Vector3(-4f, 0), 6, false);
         ball.transform.DOScale(0, 6);
-        // The rotation loops forever; DOPause stops it before the ball is destroyed.
+        // The rotation loops forever; DOKill ends it before the ball is destroyed.
         ball.transform.DORotate(new Vector3(0, 0, -360f), 4f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
         yield return new WaitForSeconds(6f);
-        ball.transform.DOPause();
+        ball.transform.DOKill();
         Destroy(ball);
         if (Const.isAnother) {
           endingScript.ShowCt();

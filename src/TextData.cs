@@ -134,9 +134,8 @@ public class TextData : MonoBehaviour
     }
     if (!newFileFlag && File.Exists(dataFolder + "/textData.csv"))
     {
-      // Splitting on '\n' leaves a trailing '\r' on CRLF files, so the last cell of each row can
-      // end with one.
-      var str = FileSystem.LoadTextFile("textData.csv").Split('\n');
+      // CRLF line ends are folded to '\n' first, so no cell keeps a trailing '\r'.
+      var str = FileSystem.LoadTextFile("textData.csv").Replace("\r\n", "\n").Split('\n');
       List<string[]> sp = new List<string[]>();
       foreach (var i in str)
       {

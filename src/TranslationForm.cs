@@ -309,7 +309,8 @@ public class TranslationForm : MonoBehaviour
   public void Setup()
   {
     Debug.Log("TranslationForm enable");
-    // Sets the screen effect to zero while the form is open. CloseWindow restores it to 0.01.
+    // Sets the screen effect to zero while the form is open, as OpenWindow does again. CloseWindow
+    // restores it to 0.01.
     GameManager.Instance.oldScreen.staticMagnetude = 0;
     sceneNum = 0;
     if (Const.lang == null)
@@ -558,7 +559,7 @@ public class TranslationForm : MonoBehaviour
       component2.SetText(text3);
       // In right-to-left languages rows are mirrored, except the row whose original text is that
       // literal. Reused rows are reset when not mirrored.
-      if (Const.isRtl(Const.lang) && text2 != "Zalviza Kaigi")
+      if (Const.isRtl(lang) && text2 != "Zalviza Kaigi")
       {
         if (gameObject.GetComponent<RotateText>() == null)
         {
@@ -657,6 +658,7 @@ public class TranslationForm : MonoBehaviour
   public void OpenWindow()
   {
     isOpen = true;
+    GameManager.Instance.oldScreen.staticMagnetude = 0;
     base.gameObject.SetActive(value: true);
     base.gameObject.Fade(1f, 1f);
     GetComponent<Localizer>().Localize(Const.lang);
@@ -671,10 +673,11 @@ public class TranslationForm : MonoBehaviour
     isOpen = false;
     GameManager.Instance.oldScreen.staticMagnetude = 0.01f;
     base.gameObject.Fade(0f, 0.5f);
-    // Deactivation waits the 0.5 s the fade takes, so the fade-out stays visible.
+    // Deactivation waits the 0.5 s the fade takes, so the fade-out stays visible; a window opened
+    // again meanwhile stays.
     Invoker.InvokeDelayed(delegate
     {
-      base.gameObject.SetActive(value: false);
+      if (!isOpen) base.gameObject.SetActive(value: false);
     }, 0.5f);
   }
 

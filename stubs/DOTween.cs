@@ -18,7 +18,7 @@ namespace DG.Tweening {
         internal int loops = 1;
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
-        internal bool isIndependentUpdate, paused, killed;
+        internal bool isIndependentUpdate, killed;
         // Called once the delay has passed: reads the start value and returns the applier of a
         // position p (0..1 within a loop, plus the loop number for Incremental loops).
         internal Func<Action<float>> begin;
@@ -104,11 +104,11 @@ namespace DG.Tweening {
             return n;
         }
 
-        internal static int Pause(object target) {
+        internal static int Kill(object target) {
             int n = 0;
             foreach (var t in tweens) {
-                if (t.target != target || t.killed || t.paused) continue;
-                t.paused = true;
+                if (t.target != target || t.killed) continue;
+                t.killed = true;
                 n++;
             }
             return n;
@@ -119,7 +119,6 @@ namespace DG.Tweening {
             foreach (var t in tweens.ToArray()) {
                 if (t.killed) continue;
                 if (t.TargetDestroyed) { t.killed = true; continue; }
-                if (t.paused) continue;
                 try {
                     if (t.Step(t.isIndependentUpdate ? unscaledDeltaTime : deltaTime)) t.killed = true;
                 } catch (Exception e) {
@@ -195,7 +194,7 @@ namespace DG.Tweening {
             return d;
         }
 
-        public static int DOPause(this Component target) => DOTween.Pause(target);
+        public static int DOKill(this Component target) => DOTween.Kill(target);
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
             DOTween.To(target, () => target.anchoredPosition, x => target.anchoredPosition = Snap(x, snapping), endValue, duration);

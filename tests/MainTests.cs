@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -160,6 +162,15 @@ public class MainTests : GameTest {
         Assert.Contains("Ad show", log);
         Assert.True(story.Shop.activeInHierarchy);
 
+        // An ad that has not loaded in ten seconds gives way to the shop all the same.
+        gm = Title();
+        var ad = (InterstitialAd)typeof(AdMob).GetField("_interstitial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm.AdMob);
+        ad.Destroy();
+        Story.Instance.Open(Story.Type.CM);
+        Engine.Run(17);
+        Assert.Contains("Timeout", log);
+        Assert.True(Story.Instance.Shop.activeInHierarchy);
+
         // With a purchase, the next end roll reloads the scene; without name.txt it names the Resources' translators.
         Find<Shop>("Shop").OnPurchaseComplete(new Product("noad1"));
         File.Delete(Path.Combine(dataPath, "name.txt"));
@@ -271,6 +282,12 @@ public class MainTests : GameTest {
 
     [Fact]
     public void EscapeAsksBeforeQuittingAndATimedMessageWaitsForATap() {
+        Title();
+        Click("ShopButton", 1); // the locked shop's timed message ends under the quit dialog
+        Driver.Key(KeyCode.Escape);
+        Engine.Run(4);
+        Click("CloseButton", 1);
+
         Save("clear"); // a clear saved before the language message: the title shows it until tapped
         Title();
         Story story = Story.Instance;

@@ -155,6 +155,8 @@ public class SettingsTests : GameTest {
         Assert.Equal(17, form.SceneSelectContent.transform.childCount);
         Assert.True(Driver.Click("SceneItemButton(Clone)#2"));
         Assert.Equal("ゲームUI：パンダ数の表示", Rows().First().text);
+        Driver.Choose("LanguageSelect", Const.langCode.IndexOf("ar") - 1); // right to left: rows mirrored as the scene buttons
+        Assert.All(Find<Transform>("ScrollContent").Cast<Transform>(), r => Assert.True(r.GetComponent<RotateText>()?.isReverse));
         Driver.Choose("LanguageSelect", 2);
         Assert.True(form.SceneSelectContent.transform.GetChild(1).GetComponent<SceneItemButton>().CheckMark.activeSelf);
         Assert.Equal(new[] { "Game UI: panda count label", "Game UI: family plan label" }, Rows().Take(2).Select(t => t.text));

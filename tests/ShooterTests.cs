@@ -128,7 +128,7 @@ public class ShooterTests : GameTest {
     }
 
     [Fact]
-    public void LaserThatReachesItsEnemyExplodesThereAndDamagesIt() {
+    public void LaserThatReachesItsEnemyExplodesThereAndDamagesItAndOneThatMissesReleasesItsLock() {
         Shooter();
         Enemy enemy = Spawn("Enemy2", 1, 3);
         var sight = Find<TargetSight>("TargetSight");
@@ -146,6 +146,15 @@ public class ShooterTests : GameTest {
         Engine.Run(0.2f);
         Assert.True(laser == null);
         Assert.Contains(explode.Cast<Transform>(), t => t.gameObject.activeSelf);
+
+        // A laser that reaches nothing in 2 s releases its target's lock.
+        Enemy missed = Spawn("Enemy2", -1, 3);
+        Engine.Run(0.4f); // the sight's cool-down
+        sight.OnTriggerStay2D(LockOf(missed));
+        Engine.Run(0.6f);
+        Assert.True(Locked(missed));
+        Engine.Run(2);
+        Assert.False(Locked(missed));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour and coroutines: messages by name, StartCoroutine/StopCoroutine and the yields.
+// Stand-in for Unity's MonoBehaviour and coroutines: messages by name, StartCoroutine/StopCoroutine, Invoke and the yields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,6 +39,13 @@ namespace UnityEngine {
         }
         public void StopAllCoroutines() {
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
+        }
+
+        // Invoke runs as a coroutine here: it ends with the object's activity as a coroutine does.
+        public void Invoke(string methodName, float time) => StartCoroutine(Invoking(methodName, time));
+        IEnumerator Invoking(string methodName, float time) {
+            yield return new WaitForSeconds(time);
+            Engine.FindMethod(GetType(), methodName, false).Invoke(this, null);
         }
 
         public static void print(object message) => Debug.Log(message);
