@@ -238,7 +238,7 @@ public class BallGameManager : MonoBehaviour {
     SoundManager.Instance.FadeOut(5);
     FadeScreen.Fade(1, 8, true);
     foreach (Transform child in Ground.transform) {
-      if(Extensions.HasComponent<Item>(child.gameObject)) {
+      if(child.gameObject.HasComponent<Item>()) {
         Destroy(child.gameObject, 1f);
       }
     }

@@ -24,7 +24,7 @@ public class BreakBlock : MonoBehaviour
     StartCoroutine("DoBreak");
     // The pieces are children of this object and are destroyed at 0.7 s, before this object goes
     // at 1 s.
-    UnityEngine.Object.Destroy(base.gameObject, 1f);
+    Destroy(gameObject, 1f);
   }
 
   /// <summary>
@@ -35,15 +35,15 @@ public class BreakBlock : MonoBehaviour
   {
     for (int i = 0; i < 20; i++)
     {
-      GameObject gameObject = UnityEngine.Object.Instantiate(Block, base.transform);
-      gameObject.transform.localPosition = Vector2.zero;
-      gameObject.SetActive(value: true);
-      float num = (float)Basic.GetRandom(2, 7) + (float)Basic.GetRandom(1, 8);
-      gameObject.transform.localScale = new Vector2(num, num);
-      float x = (float)Basic.GetRandom(-20, 20) * 0.1f;
-      float y = (float)Basic.GetRandom(-10, 30) * 0.1f;
-      gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(x, y);
-      UnityEngine.Object.Destroy(gameObject, 0.7f);
+      GameObject piece = Instantiate(Block, transform);
+      piece.transform.localPosition = Vector2.zero;
+      piece.SetActive(true);
+      float size = Basic.GetRandom(2, 7) + Basic.GetRandom(1, 8);
+      piece.transform.localScale = new Vector2(size, size);
+      float x = Basic.GetRandom(-20, 20) * 0.1f;
+      float y = Basic.GetRandom(-10, 30) * 0.1f;
+      piece.GetComponent<Rigidbody2D>().velocity = new Vector2(x, y);
+      Destroy(piece, 0.7f);
     }
     yield return 0;
   }

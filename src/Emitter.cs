@@ -26,14 +26,14 @@ public class Emitter : MonoBehaviour
       // The timer is not reset to zero but to a random multiple of 0.2 × interval, which shortens
       // the next wait. With interval 2 and a roll of 5, the timer becomes 2 and the next spawn
       // happens on the next frame. A roll of 0 gives the full wait.
-      generateTime = (float)Basic.GetRandom(0, 10) * 0.2f * interval;
+      generateTime = Basic.GetRandom(0, 10) * 0.2f * interval;
       int index = Basic.GetRandom(0, Enemies.Count - 1);
-      GameObject gameObject = UnityEngine.Object.Instantiate(Enemies[index]);
-      gameObject.transform.SetParent(enemyParent.transform);
-      float x = (float)Basic.GetRandom(-24, 24) * 0.1f;
+      GameObject enemy = Instantiate(Enemies[index]);
+      enemy.transform.SetParent(enemyParent.transform);
+      float x = Basic.GetRandom(-24, 24) * 0.1f;
       // Enemies appear at y 8 with a random x between -2.4 and 2.4.
-      gameObject.transform.localPosition = new Vector3(x, 8f);
-      gameObject.GetComponent<Rigidbody2D>().WakeUp();
+      enemy.transform.localPosition = new Vector3(x, 8f);
+      enemy.GetComponent<Rigidbody2D>().WakeUp();
     }
   }
 }

@@ -40,7 +40,7 @@ public class Ending : MonoBehaviour
   /// </summary>
   public void Setup()
   {
-    back = Extensions.FindInChildren(transform, "Back");
+    back = transform.FindInChildren("Back");
     if(Const.isAnother) {
       CthImage.GetComponent<RectTransform>().anchoredPosition = new Vector2(134, -240);
       Debug.Log("cthimage : " + CthImage.GetComponent<RectTransform>().anchoredPosition);

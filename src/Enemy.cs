@@ -22,7 +22,7 @@ public class Enemy : MonoBehaviour
     }
     // The collider turns on only once the enemy falls to y 5.4. Before that it cannot be hit or
     // hit the ground.
-    if (!isEnable && base.transform.position.y <= 5.4f)
+    if (!isEnable && transform.position.y <= 5.4f)
     {
       isEnable = true;
       GetComponent<Collider2D>().enabled = true;
@@ -39,15 +39,15 @@ public class Enemy : MonoBehaviour
       GetComponent<SpriteRenderer>().enabled = false;
       GetComponent<Rigidbody2D>().simulated = false;
       isExplode = true;
-      GameObject gameObject = Basic.LoadPrefab("Explode");
-      gameObject.transform.SetParent(base.transform, worldPositionStays: false);
-      gameObject.transform.localScale = new Vector2(0.6f, 0.6f);
-      gameObject.transform.localPosition = Vector2.zero;
-      gameObject.GetComponent<Explode>().Fire();
+      GameObject explode = Basic.LoadPrefab("Explode");
+      explode.transform.SetParent(transform, worldPositionStays: false);
+      explode.transform.localScale = new Vector2(0.6f, 0.6f);
+      explode.transform.localPosition = Vector2.zero;
+      explode.GetComponent<Explode>().Fire();
       SoundManager.Instance.PlaySE(3);
       WGameManager.Instance.ExplodeBomb();
       // Destruction is delayed 2 s so the child explosion can finish playing.
-      UnityEngine.Object.Destroy(base.gameObject, 2f);
+      Destroy(gameObject, 2f);
       DisableLock();
     }
   }
@@ -60,23 +60,23 @@ public class Enemy : MonoBehaviour
   {
     Debug.Log("Damage called");
     GameManager.Instance.Shake();
-    GameObject gameObject = Basic.LoadPrefab("BreakBlock");
-    gameObject.transform.SetParent(base.transform, worldPositionStays: false);
-    gameObject.transform.localPosition = Vector2.zero;
-    gameObject.GetComponent<BreakBlock>().Break();
-    GameObject gameObject2 = Basic.LoadPrefab("Item");
-    gameObject2.transform.SetParent(Const.stageObjects.transform, worldPositionStays: false);
-    gameObject2.transform.position = base.transform.position;
-    gameObject2.GetComponent<Rigidbody>().useGravity = true;
+    GameObject breakBlock = Basic.LoadPrefab("BreakBlock");
+    breakBlock.transform.SetParent(transform, worldPositionStays: false);
+    breakBlock.transform.localPosition = Vector2.zero;
+    breakBlock.GetComponent<BreakBlock>().Break();
+    GameObject item = Basic.LoadPrefab("Item");
+    item.transform.SetParent(Const.stageObjects.transform, worldPositionStays: false);
+    item.transform.position = transform.position;
+    item.GetComponent<Rigidbody>().useGravity = true;
     float x = Basic.GetRandom(-60, 60);
     float y = Basic.GetRandom(100, 250);
     float z = Basic.GetRandom(-30, 90);
-    gameObject2.GetComponent<Rigidbody>().AddForce(new Vector3(x, y, z));
+    item.GetComponent<Rigidbody>().AddForce(new Vector3(x, y, z));
     if (!Const.disableDamage)
     {
       GetComponent<SpriteRenderer>().enabled = false;
       GetComponent<Rigidbody2D>().simulated = false;
-      UnityEngine.Object.Destroy(base.gameObject, 2f);
+      Destroy(gameObject, 2f);
       DisableLock();
       SoundManager.Instance.PlaySE(0);
     }
@@ -87,11 +87,11 @@ public class Enemy : MonoBehaviour
   /// </summary>
   private void DisableLock()
   {
-    foreach (Transform item in base.transform)
+    foreach (Transform child in transform)
     {
-      if ((bool)(Object)item.GetComponent<Lock>())
+      if (child.GetComponent<Lock>())
       {
-        item.GetComponent<Lock>().LockOff();
+        child.GetComponent<Lock>().LockOff();
       }
     }
     Const.targetSight.GetComponent<TargetSight>().CounterDisp();

@@ -22,7 +22,7 @@ public class Explode : MonoBehaviour
   public void Fire(bool isSmall = false)
   {
     // The first child is used as the template for each puff and is cloned, not shown itself.
-    child = base.transform.GetChild(0).gameObject;
+    child = transform.GetChild(0).gameObject;
     this.isSmall = isSmall;
     StartCoroutine("DoExplode");
   }
@@ -33,10 +33,10 @@ public class Explode : MonoBehaviour
     int num = ((!isSmall) ? Basic.GetRandom(3, 5) : 1);
     for (int i = 0; i < num; i++)
     {
-      GameObject pf = UnityEngine.Object.Instantiate(child, base.transform);
-      pf.SetActive(value: true);
-      float x = (float)Basic.GetRandom(-4, 4) * 0.1f;
-      float y = (float)Basic.GetRandom(-4, 4) * 0.1f;
+      GameObject pf = Instantiate(child, transform);
+      pf.SetActive(true);
+      float x = Basic.GetRandom(-4, 4) * 0.1f;
+      float y = Basic.GetRandom(-4, 4) * 0.1f;
       pf.transform.localPosition = new Vector2(x, y);
       pf.GetComponent<ExplodeChild>().Fire();
       yield return new WaitForSeconds(0.05f);
@@ -44,6 +44,6 @@ public class Explode : MonoBehaviour
     // The 0.4 s wait outlasts each puff's roughly 0.35 s life before the whole explosion is
     // removed.
     yield return new WaitForSeconds(0.4f);
-    UnityEngine.Object.Destroy(base.gameObject);
+    Destroy(gameObject);
   }
 }

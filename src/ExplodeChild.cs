@@ -29,6 +29,6 @@ public class ExplodeChild : MonoBehaviour
     yield return new WaitForSeconds(0.05f);
     sr.color = Colors.Alpha(Colors.White, 0.3f);
     yield return new WaitForSeconds(0.3f);
-    UnityEngine.Object.Destroy(base.gameObject);
+    Destroy(gameObject);
   }
 }

@@ -53,14 +53,14 @@ public class L_Laser : MonoBehaviour
       }
       rotationTime = 0f;
       Vector2 v = target.transform.position;
-      float num = Vector2.Distance(v, base.transform.position);
+      float num = Vector2.Distance(v, transform.position);
       if (num < 1f)
       {
         distFlag = true;
         _rotSpeed = 90f;
       }
     }
-    Vector2 v3 = base.transform.position;
+    Vector2 v3 = transform.position;
     Vector2 v4 = target.transform.position;
     Vector2 vector = v4 - v3;
     // 57.29578 converts radians to degrees. Direction uses the same conversion.
@@ -88,12 +88,12 @@ public class L_Laser : MonoBehaviour
   public void Fire(GameObject target, float deg)
   {
     rigid = GetComponent<Rigidbody2D>();
-    base.transform.Rotate(new Vector3(0f, 0f, deg));
+    transform.Rotate(new Vector3(0f, 0f, deg));
     isFire = true;
     this.target = target;
     // Uses transform.up after the rotation, so the laser starts along deg from the object's up
     // axis.
-    rigid.velocity = base.transform.up.normalized * speed;
+    rigid.velocity = transform.up.normalized * speed;
     // A laser that reaches nothing in 2 s goes through Off too, so its target's lock is released.
     Invoke("Off", 2f);
   }
@@ -104,12 +104,12 @@ public class L_Laser : MonoBehaviour
     if (collider.tag == "Enemy")
     {
       Debug.Log("Enemy hit : " + collider.name);
-      GameObject gameObject = Basic.LoadPrefab("Explode");
+      GameObject explode = Basic.LoadPrefab("Explode");
       // The explosion is attached to the laser's parent, so it survives the laser's own
       // destruction.
-      gameObject.transform.SetParent(base.transform.parent, worldPositionStays: false);
-      gameObject.transform.position = base.transform.position;
-      gameObject.GetComponent<Explode>().Fire();
+      explode.transform.SetParent(transform.parent, worldPositionStays: false);
+      explode.transform.position = transform.position;
+      explode.GetComponent<Explode>().Fire();
       Off();
       collider.GetComponent<Enemy>().Damage();
     }
@@ -123,7 +123,7 @@ public class L_Laser : MonoBehaviour
     isFire = false;
     GetComponent<SpriteRenderer>().enabled = false;
     rigid.simulated = false;
-    Object.Destroy(base.gameObject, 0.1f);
+    Destroy(gameObject, 0.1f);
     if (target != null)
     {
       target.GetComponent<Lock>().LockOff();

@@ -92,7 +92,7 @@ public class Player : MonoBehaviour
         if (weapon == Weapon.Type.Shot) b = BulletPrefab;
         if (weapon == Weapon.Type.Beam) return;
 
-        GameObject bullet = Instantiate(b, Bullets.transform) as GameObject;
+        GameObject bullet = Instantiate(b, Bullets.transform);
         bullet.transform.position = transform.position;
         if (weapon == Weapon.Type.Laser)
         {

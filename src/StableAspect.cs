@@ -11,7 +11,7 @@ public class StableAspect : MonoBehaviour
 
     void Awake()
     {
-        var currentAspect = (float)Screen.height / (float)Screen.width;
+        var currentAspect = (float)Screen.height / Screen.width;
         var stableAspect = height / width;
 
         cam = GetComponent<Camera>();

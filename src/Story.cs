@@ -196,7 +196,7 @@ public class Story : MonoBehaviour {
     foreach (Transform t in transform) {
       if (t.name == "Back" || t.name == "StorySelect") {
         continue;
-      } else if ((target).Equals(t.gameObject)) {
+      } else if (target.Equals(t.gameObject)) {
         t.gameObject.SetActive(true);
       } else {
         t.gameObject.SetActive(false);

@@ -29,8 +29,8 @@ public class SystemLog : MonoBehaviour
 
 	void Start()
 	{
-		content = base.transform.FindInChildren ("Content").gameObject;
-		text = base.transform.FindInChildren ("Text").GetComponent<Text>();
+		content = transform.FindInChildren ("Content").gameObject;
+		text = transform.FindInChildren ("Text").GetComponent<Text>();
 
 		text.text = string.Empty;
 	}

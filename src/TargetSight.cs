@@ -101,7 +101,7 @@ public class TargetSight : MonoBehaviour
             Vector2 pos = Basic.MousePosition();
             // In Laser mode the sight sits 1.2 above the pointer. ItemCollector always stays on
             // the raw pointer.
-            var transPos = pos + (Vector2)Weapon.Diff(type);
+            var transPos = pos + Weapon.Diff(type);
             transPos.x = Mathf.Clamp(transPos.x, -5.8f, 5.8f);
             if (type == Weapon.Type.Laser)
             {

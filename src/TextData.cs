@@ -66,7 +66,7 @@ public class TextData : MonoBehaviour
       Debug.Log("missing localized text : " + id);
       return string.Empty;
     }
-    return (dic)[id];
+    return dic[id];
   }
 
   private void LoadData()

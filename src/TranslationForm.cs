@@ -436,8 +436,8 @@ public class TranslationForm : MonoBehaviour
       string text3 = TextData.Instance.GetText(text2, lang);
       SceneCodeList.Add(text);
       SceneNameList.Add(text3);
-      UIButton itemButton = UnityEngine.Object.Instantiate(SceneItemButton).GetComponent<UIButton>();
-      itemButton.gameObject.SetActive(value: true);
+      UIButton itemButton = Instantiate(SceneItemButton).GetComponent<UIButton>();
+      itemButton.gameObject.SetActive(true);
       itemButton.transform.SetParent(SceneSelectContent.transform, worldPositionStays: false);
       itemButton.num = num;
       itemButton.id = text;
@@ -532,9 +532,9 @@ public class TranslationForm : MonoBehaviour
         text3 = newTexts[text];
       }
       textList.Add(text2);
-      GameObject gameObject = UnityEngine.Object.Instantiate(TextRow);
+      GameObject gameObject = Instantiate(TextRow);
       gameObject.transform.SetParent(ScrollContent.transform, worldPositionStays: false);
-      gameObject.SetActive(value: true);
+      gameObject.SetActive(true);
       // Originals shorter than 30 characters get a narrow 320-wide row.
       if (text2.Length < 30)
       {
@@ -659,8 +659,8 @@ public class TranslationForm : MonoBehaviour
   {
     isOpen = true;
     GameManager.Instance.oldScreen.staticMagnetude = 0;
-    base.gameObject.SetActive(value: true);
-    base.gameObject.Fade(1f, 1f);
+    gameObject.SetActive(true);
+    gameObject.Fade(1f, 1f);
     GetComponent<Localizer>().Localize(Const.lang);
     // Resync the dropdown with the game language, then rebuild. This drops any previous edits.
     LanguageSelect.value = LanguageCodeList.IndexOf(Const.lang);
@@ -672,12 +672,12 @@ public class TranslationForm : MonoBehaviour
   {
     isOpen = false;
     GameManager.Instance.oldScreen.staticMagnetude = 0.01f;
-    base.gameObject.Fade(0f, 0.5f);
+    gameObject.Fade(0f, 0.5f);
     // Deactivation waits the 0.5 s the fade takes, so the fade-out stays visible; a window opened
     // again meanwhile stays.
     Invoker.InvokeDelayed(delegate
     {
-      if (!isOpen) base.gameObject.SetActive(value: false);
+      if (!isOpen) gameObject.SetActive(false);
     }, 0.5f);
   }
 
@@ -686,7 +686,7 @@ public class TranslationForm : MonoBehaviour
     float num = ((!isEnable) ? 0 : 1);
     // The panel is activated in both cases so that fading out is visible. It stays active
     // afterwards.
-    Policy.SetActive(value: true);
+    Policy.SetActive(true);
     Policy.Fade(num, 1f);
   }
 

@@ -20,7 +20,7 @@ public class UniFPSCounter : MonoBehaviour
 
   private void Awake()
   {
-    UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+    DontDestroyOnLoad(gameObject);
     label = GetComponent<Text>();
   }
 
@@ -30,7 +30,7 @@ public class UniFPSCounter : MonoBehaviour
     // rounds to 60.4.
     frameCount++;
     elapsedTime += Time.deltaTime;
-    if ((double)elapsedTime > 1.0)
+    if (elapsedTime > 1f)
     {
       frameRate = Math.Round(frameCount / elapsedTime, 1, MidpointRounding.AwayFromZero);
       label.text = frameRate.ToString();
