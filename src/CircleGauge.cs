@@ -16,8 +16,8 @@ public class CircleGauge : MonoBehaviour
 		this.Arrow.transform.eulerAngles = new Vector3(0f, 0f, angle);
 		// Compares magnitudes only, so swinging from -10 to +10 gives 0 difference and plays no
 		// tick.
-		float num = Mathf.Abs(Mathf.Abs(angle) - this.tmpDeg);
-		if (num > 2f)
+		float diff = Mathf.Abs(Mathf.Abs(angle) - this.tmpDeg);
+		if (diff > 2f)
 		{
 			// Stores the absolute angle as the reference for the next tick check.
 			this.tmpDeg = Mathf.Abs(angle);

@@ -152,7 +152,7 @@ public class Endroll : MonoBehaviour {
 		var widthSize = 0f;
 		var parentWidth = NamesContent.GetComponent<RectTransform> ().sizeDelta.x;
 
-		var flag = false;
+		var isNewRow = false;
 
 		var nameRow = Instantiate (NamesRow, NamesContent.transform, false);
 		nameRow.SetActive (true);
@@ -183,12 +183,12 @@ public class Endroll : MonoBehaviour {
 			widthSize += nameText.preferredWidth + 32;
 
 			if (widthSize > (parentWidth - 32))
-				flag = true;
+				isNewRow = true;
 
 			// The name that overflows is moved into the new row, and the width restarts from that
 			// name alone.
-			if (flag) {
-				flag = false;
+			if (isNewRow) {
+				isNewRow = false;
 
 				nameRow = Instantiate (NamesRow, NamesContent.transform, false);
 				nameRow.SetActive (true);

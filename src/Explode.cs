@@ -30,8 +30,8 @@ public class Explode : MonoBehaviour
   private IEnumerator DoExplode()
   {
     // A small explosion makes one puff, otherwise several, 0.05 s apart.
-    int num = ((!isSmall) ? Basic.GetRandom(3, 5) : 1);
-    for (int i = 0; i < num; i++)
+    int count = isSmall ? 1 : Basic.GetRandom(3, 5);
+    for (int i = 0; i < count; i++)
     {
       GameObject pf = Instantiate(child, transform);
       pf.SetActive(true);

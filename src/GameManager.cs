@@ -241,8 +241,8 @@ public class GameManager : MonoBehaviour {
             go.transform.SetParent(this.Effects.transform, false);
             // The effect is placed at the ray origin from the UI camera, so it lines up with the
             // UI layer rather than the game camera.
-            Ray mousePos = this.UICamera.ScreenPointToRay(Input.mousePosition);
-            Vector3 pos = mousePos.origin;
+            Ray ray = this.UICamera.ScreenPointToRay(Input.mousePosition);
+            Vector3 pos = ray.origin;
             go.transform.position = pos;
         }
         // Advances the TV static by 0.1 per second and wraps at 1, so one cycle takes 10 s.

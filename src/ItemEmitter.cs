@@ -51,7 +51,7 @@ public class ItemEmitter : MonoBehaviour {
         }
 
         //レベルアップ
-        int dom = this.heartLevel;
+        int familyCount = this.heartLevel;
         // Each tap adds 10 and each level needs 100 × level. On a level-up the count restarts at
         // 5% of the new threshold. At level 2, for example, heartNext is 200 and tapCount restarts
         // at 10. The level is capped at 7, so past that the count keeps growing without a further
@@ -63,9 +63,9 @@ public class ItemEmitter : MonoBehaviour {
                 this.tapCount = (int) (0.05f * heartNext);
                 this.HeartGauge.max = this.heartNext;
                 this.SetLabel();
-                dom = this.heartLevel; // 家族数
+                familyCount = this.heartLevel; // 家族数
             } else {
-                dom = this.heartLevel + 1; // 家族数
+                familyCount = this.heartLevel + 1; // 家族数
             }
         }
 
@@ -108,8 +108,8 @@ public class ItemEmitter : MonoBehaviour {
         // アイテム生成
         if (genTime >= this.interval) {
             genTime = 0;
-            string hashTag = Const.isAnother ? "DeepOne" : "Panda";
-            GameObject item = Basic.LoadPrefab(hashTag);
+            string itemStr = Const.isAnother ? "DeepOne" : "Panda";
+            GameObject item = Basic.LoadPrefab(itemStr);
             item.transform.SetParent(this.transform);
             var rangeX = Basic.GetRandom(50, 100) / 10f;
             var rangeY = Basic.GetRandom(-60, 40) / 10f;

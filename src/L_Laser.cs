@@ -52,27 +52,24 @@ public class L_Laser : MonoBehaviour
         return;
       }
       rotationTime = 0f;
-      Vector2 v = target.transform.position;
-      float num = Vector2.Distance(v, transform.position);
-      if (num < 1f)
+      float distance = Vector2.Distance(target.transform.position, transform.position);
+      if (distance < 1f)
       {
         distFlag = true;
         _rotSpeed = 90f;
       }
     }
-    Vector2 v3 = transform.position;
-    Vector2 v4 = target.transform.position;
-    Vector2 vector = v4 - v3;
+    Vector2 forward = target.transform.position - transform.position;
     // 57.29578 converts radians to degrees. Direction uses the same conversion.
-    float num2 = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
-    float f = Mathf.DeltaAngle(Direction, num2);
-    float num3 = Direction;
+    float targetAngle = Mathf.Atan2(forward.y, forward.x) * 57.29578f;
+    float deltaAngle = Mathf.DeltaAngle(Direction, targetAngle);
+    float angle = Direction;
     // The laser turns toward the target by at most _rotSpeed per update, or keeps its heading if
     // the error is smaller than that.
-    num3 = ((!(Mathf.Abs(f) < _rotSpeed)) ? ((!(f > 0f)) ? (num3 - _rotSpeed) : (num3 + _rotSpeed)) : num3);
+    angle = Mathf.Abs(deltaAngle) < _rotSpeed ? angle : (deltaAngle > 0f ? angle + _rotSpeed : angle - _rotSpeed);
     // While far from the target, the heading snaps to multiples of _rotSpeed. For example, heading
     // 10° with the target at 100° gives 55°, which snaps to 45°.
-    float direction = ((!distFlag) ? (Mathf.Floor(num3 / _rotSpeed) * _rotSpeed) : num3);
+    float direction = distFlag ? angle : Mathf.Floor(angle / _rotSpeed) * _rotSpeed;
     SetVelocity(direction, speed);
   }
 

@@ -357,34 +357,33 @@ public class TranslationForm : MonoBehaviour
     List<Dropdown.OptionData> list = new List<Dropdown.OptionData>();
     LanguageCodeList.Clear();
     LanguageNameList.Clear();
-    int num = 0;
-    var langCode = Const.langCode;
-    foreach (string text in langCode)
+    int index = 0;
+    foreach (string code in Const.langCode)
     {
-			// "jpkn" is left out of the list. From here on, num counts only the listed languages,
+			// "jpkn" is left out of the list. From here on, index counts only the listed languages,
 			// so dropdown indices line up with LanguageCodeList and LanguageNameList.
-			if (text == "jpkn") continue;
-			if (text == Const.lang)
+			if (code == "jpkn") continue;
+			if (code == Const.lang)
       {
-        LanguageSelect.value = num;
+        LanguageSelect.value = index;
       }
-      string text2;
+      string langName;
       // A language's own name is shown only inside the jp family or the kr family. Every other
       // pairing uses the English name.
-      if ((Const.lang.StartsWith("jp") && text.StartsWith("jp")) || (Const.lang.StartsWith("kr") && text.StartsWith("kr")))
+      if ((Const.lang.StartsWith("jp") && code.StartsWith("jp")) || (Const.lang.StartsWith("kr") && code.StartsWith("kr")))
       {
-        text2 = TextData.Instance.GetText("LanguageName", text);
+        langName = TextData.Instance.GetText("LanguageName", code);
       }
       else
       {
-        text2 = TextData.Instance.GetText("LanguageNameEn", text);
+        langName = TextData.Instance.GetText("LanguageNameEn", code);
       }
-      LanguageCodeList.Add(text);
-      LanguageNameList.Add(text2);
+      LanguageCodeList.Add(code);
+      LanguageNameList.Add(langName);
       Dropdown.OptionData optionData = new Dropdown.OptionData();
-      optionData.text = text2;
+      optionData.text = langName;
       list.Add(optionData);
-      num++;
+      index++;
     }
     LanguageSelect.AddOptions(list);
   }
@@ -402,67 +401,66 @@ public class TranslationForm : MonoBehaviour
     SceneCodeList.Clear();
     SceneTextDic.Clear();
     int num = 0;
-    float num2 = 0f;
+    float height = 0f;
     Font font = TextData.Instance.GetFont(lang);
-    string[] sceneList = SceneList;
-    foreach (string text in sceneList)
+    foreach (string scene in SceneList)
     {
-      bool flag = false;
+      bool isLocked = false;
       // Locked scenes still advance num, so later scenes keep their TextIDList index.
       if (!SaveData.GetBool("clear"))
       {
-        if (text == "Ed" || text == "Shop")
+        if (scene == "Ed" || scene == "Shop")
         {
-          flag = true;
+          isLocked = true;
         }
       }
-      if (!SaveData.GetBool("clearAnother") && text.EndsWith("_B"))
+      if (!SaveData.GetBool("clearAnother") && scene.EndsWith("_B"))
       {
-        flag = true;
+        isLocked = true;
       }
-      if (!SaveData.GetBool("clearGal") && text == "Gal")
+      if (!SaveData.GetBool("clearGal") && scene == "Gal")
       {
-        flag = true;
+        isLocked = true;
       }
-      if (flag)
+      if (isLocked)
       {
         num++;
         continue;
       }
       // Only unlocked scenes are added to the dictionary. The button's num stays an index into
       // SceneList.
-      SceneTextDic.Add(text, TextIDList[num]);
-      string text2 = ((text == "Gal") ? "GalStoryName" : ("Scene" + text));
-      string text3 = TextData.Instance.GetText(text2, lang);
-      SceneCodeList.Add(text);
-      SceneNameList.Add(text3);
+      SceneTextDic.Add(scene, TextIDList[num]);
+      string nameId = scene == "Gal" ? "GalStoryName" : "Scene" + scene;
+      string sceneName = TextData.Instance.GetText(nameId, lang);
+      SceneCodeList.Add(scene);
+      SceneNameList.Add(sceneName);
       UIButton itemButton = Instantiate(SceneItemButton).GetComponent<UIButton>();
       itemButton.gameObject.SetActive(true);
       itemButton.transform.SetParent(SceneSelectContent.transform, worldPositionStays: false);
       itemButton.num = num;
-      itemButton.id = text;
-      itemButton.SetLabel(text3, font);
-      GameObject gameObject = itemButton.transform.Find("Text").gameObject;
+      itemButton.id = scene;
+      itemButton.SetLabel(sceneName, font);
+      GameObject label = itemButton.transform.Find("Text").gameObject;
       itemButton.GetComponent<SceneItemButton>().isRtl = false;
       if (Const.isRtl(lang))
       {
-        gameObject.AddComponent<RotateText>();
-        gameObject.GetComponent<RotateText>().isReverse = true;
+        label.AddComponent<RotateText>();
+        label.GetComponent<RotateText>().isReverse = true;
         itemButton.GetComponent<SceneItemButton>().isRtl = true;
       }
-      else if (gameObject.GetComponent<RotateText>() != null)
+      else if (label.GetComponent<RotateText>() != null)
       {
-        gameObject.GetComponent<RotateText>().isReverse = false;
+        label.GetComponent<RotateText>().isReverse = false;
       }
       itemButton.onClick.AddListener(delegate
       {
         SelectScene(itemButton);
       });
       // Content height is the sum of the button heights plus a 2-unit gap per button.
-      num2 += itemButton.GetComponent<RectTransform>().sizeDelta.y + 2f;
+      height += itemButton.GetComponent<RectTransform>().sizeDelta.y + 2f;
       num++;
     }
-    SceneSelectContent.SetHeight(num2);
+    SceneSelectContent.SetHeight(height);
     SetScene();
   }
 
@@ -496,13 +494,13 @@ public class TranslationForm : MonoBehaviour
   private void SetScene()
   {
     Debug.Log("SetScene called");
-    foreach (Transform item in SceneSelectContent.transform)
+    foreach (Transform child in SceneSelectContent.transform)
     {
-      UIButton component = item.GetComponent<UIButton>();
-      if (component != null)
+      UIButton button = child.GetComponent<UIButton>();
+      if (button != null)
       {
-        bool is_enable = component.num == sceneNum;
-        component.GetComponent<SceneItemButton>().Checked(is_enable);
+        bool isChecked = button.num == sceneNum;
+        button.GetComponent<SceneItemButton>().Checked(isChecked);
       }
     }
     TextInit(SceneList[sceneNum]);
@@ -511,74 +509,72 @@ public class TranslationForm : MonoBehaviour
   private void TextInit(string sceneCode)
   {
     // textList holds the original texts. newTexts only changes what is displayed.
-    string[] array = SceneTextDic[sceneCode];
+    string[] ids = SceneTextDic[sceneCode];
     textList.Clear();
     ScrollContent.transform.Clear();
-    List<GameObject> list = new List<GameObject>();
-    float num = 0f;
+    float height = 0f;
     Font font = TextData.Instance.GetFont(lang);
-    string[] array2 = array;
-    foreach (string text in array2)
+    foreach (string id in ids)
     {
-      string text2 = TextData.Instance.GetText(text, lang);
-      if (text == "Etc")
+      string original = TextData.Instance.GetText(id, lang);
+      if (id == "Etc")
       {
-        text2 = string.Empty;
+        original = string.Empty;
       }
-      string text3 = text2;
+      string shown = original;
       // An empty edit falls back to the original text.
-      if (newTexts.ContainsKey(text) && newTexts[text].Length > 0)
+      if (newTexts.ContainsKey(id) && newTexts[id].Length > 0)
       {
-        text3 = newTexts[text];
+        shown = newTexts[id];
       }
-      textList.Add(text2);
-      GameObject gameObject = Instantiate(TextRow);
-      gameObject.transform.SetParent(ScrollContent.transform, worldPositionStays: false);
-      gameObject.SetActive(true);
+      textList.Add(original);
+      GameObject row = Instantiate(TextRow);
+      row.transform.SetParent(ScrollContent.transform, worldPositionStays: false);
+      row.SetActive(true);
       // Originals shorter than 30 characters get a narrow 320-wide row.
-      if (text2.Length < 30)
+      if (original.Length < 30)
       {
-        gameObject.SetWidth(320f);
+        row.SetWidth(320f);
       }
-      TextRow component = gameObject.GetComponent<TextRow>();
-      component.SetText(text3);
-      component.SetFont(font);
-      component.AdjustHeight();
+      TextRow textRow = row.GetComponent<TextRow>();
+      textRow.SetText(shown);
+      textRow.SetFont(font);
+      textRow.AdjustHeight();
       // "Etc" is a free-form contact row. It starts blank, shows a placeholder, and has a fixed
       // 432x240 size.
-      if (text == "Etc")
+      if (id == "Etc")
       {
-        component.SetText(TextData.Instance.GetText("FormContactPlaceholder", Const.lang), isPlaceHolder: true);
-        gameObject.SetWidth(432f);
-        gameObject.SetHeight(240f);
+        textRow.SetText(TextData.Instance.GetText("FormContactPlaceholder", Const.lang), isPlaceHolder: true);
+        row.SetWidth(432f);
+        row.SetHeight(240f);
       }
-      TranslationItem component2 = gameObject.GetComponent<TranslationItem>();
-      component2.TranslationForm = this;
-      component2.id = text;
-      component2.textPre = text2;
-      component2.SetText(text3);
+      TranslationItem item = row.GetComponent<TranslationItem>();
+      item.TranslationForm = this;
+      item.id = id;
+      item.textPre = original;
+      item.SetText(shown);
       // In right-to-left languages rows are mirrored, except the row whose original text is that
       // literal. Reused rows are reset when not mirrored.
-      if (Const.isRtl(lang) && text2 != "Zalviza Kaigi")
+      if (Const.isRtl(lang) && original != "Zalviza Kaigi")
       {
-        if (gameObject.GetComponent<RotateText>() == null)
+        if (row.GetComponent<RotateText>() == null)
         {
-          gameObject.gameObject.AddComponent<RotateText>();
+          row.AddComponent<RotateText>();
         }
-        gameObject.GetComponent<RotateText>().enabled = true;
-        gameObject.GetComponent<RotateText>().isReverse = true;
+        row.GetComponent<RotateText>().enabled = true;
+        row.GetComponent<RotateText>().isReverse = true;
       }
-      else if (gameObject.GetComponent<RotateText>() != null)
+      else if (row.GetComponent<RotateText>() != null)
       {
-        gameObject.GetComponent<RectTransform>().localScale = Vector3.one;
-        gameObject.GetComponent<RotateText>().enabled = false;
+        row.GetComponent<RectTransform>().localScale = Vector3.one;
+        row.GetComponent<RotateText>().enabled = false;
       }
       // Each row adds its height plus 12. The extra 64 below is bottom padding.
-      num += gameObject.GetSize().y + 12f;
+      height += row.GetSize().y + 12f;
     }
 		 // Scroll back to the top for the newly built list.
 		 ScrollContent.SetUIPosY(0);
-    ScrollContent.SetHeight(num + 64f);
+    ScrollContent.SetHeight(height + 64f);
   }
 
   public void OpenEmail()
@@ -605,19 +601,18 @@ public class TranslationForm : MonoBehaviour
     {
       // Line breaks become "#n" so that each edit stays on one "id : text" line of the submitted
       // text.
-      string arg = newTexts[key].RegReplace("\n", "#n");
-      string text2 = text;
-      text = text2 + key + " : " + arg + "\n";
+      string edit = newTexts[key].RegReplace("\n", "#n");
+      text += key + " : " + edit + "\n";
     }
-    NCMB.NCMBObject nCMBObject = new NCMB.NCMBObject("Translation");
+    NCMB.NCMBObject obj = new NCMB.NCMBObject("Translation");
     // The language name is read by dropdown index, which matches LanguageNameList because of how
     // LanguageInit builds both.
-    nCMBObject["Language"] = LanguageNameList[LanguageSelect.value];
-    nCMBObject["LanguageCode"] = lang;
-    nCMBObject["Text"] = text;
-    nCMBObject["Name"] = InputName.text;
+    obj["Language"] = LanguageNameList[LanguageSelect.value];
+    obj["LanguageCode"] = lang;
+    obj["Text"] = text;
+    obj["Name"] = InputName.text;
     // The save is not awaited. The thanks dialog is shown whatever the result.
-    nCMBObject.SaveAsync();
+    obj.SaveAsync();
     // The name is stored only when it is non-empty and changed. An empty name clears the stored
     // one.
     if (InputName.text.Length > 0 && InputName.text != SaveData.GetString("TextName", string.Empty))
@@ -683,11 +678,11 @@ public class TranslationForm : MonoBehaviour
 
   public void PrivacyPolicy(bool isEnable)
   {
-    float num = ((!isEnable) ? 0 : 1);
+    float alpha = isEnable ? 1 : 0;
     // The panel is activated in both cases so that fading out is visible. It stays active
     // afterwards.
     Policy.SetActive(true);
-    Policy.Fade(num, 1f);
+    Policy.Fade(alpha, 1f);
   }
 
   public void SetCurrentInputField(InputField field)

@@ -31,9 +31,9 @@ public class TranslationItem : MonoBehaviour
   public void SetText(string str)
   {
     text = str;
-    bool flag = str == textPre;
-    Color color = ((!flag) ? Colors.rgb(180, 180, 180) : Colors.White);
+    bool isUnchanged = str == textPre;
+    Color color = isUnchanged ? Colors.White : Colors.rgb(180, 180, 180);
     GetComponent<TextRow>().SetColor(color);
-    TranslationForm.SetText(this, flag);
+    TranslationForm.SetText(this, isUnchanged);
   }
 }
