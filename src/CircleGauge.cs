@@ -21,7 +21,7 @@ public class CircleGauge : MonoBehaviour
 		{
 			// Stores the absolute angle as the reference for the next tick check.
 			this.tmpDeg = Mathf.Abs(angle);
-			SoundManager.Instance.PlaySE(5);
+			SoundManager.Instance.PlaySE(Config.SE.Tick);
 		}
 	}
 

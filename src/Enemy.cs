@@ -44,7 +44,7 @@ public class Enemy : MonoBehaviour
       explode.transform.localScale = new Vector2(0.6f, 0.6f);
       explode.transform.localPosition = Vector2.zero;
       explode.GetComponent<Explode>().Fire();
-      SoundManager.Instance.PlaySE(3);
+      SoundManager.Instance.PlaySE(Config.SE.Explode);
       WGameManager.Instance.ExplodeBomb();
       // Destruction is delayed 2 s so the child explosion can finish playing.
       Destroy(gameObject, 2f);
@@ -78,7 +78,7 @@ public class Enemy : MonoBehaviour
       GetComponent<Rigidbody2D>().simulated = false;
       Destroy(gameObject, 2f);
       DisableLock();
-      SoundManager.Instance.PlaySE(0);
+      SoundManager.Instance.PlaySE(Config.SE.Break);
     }
   }
 

@@ -60,8 +60,7 @@ public class L_Laser : MonoBehaviour
       }
     }
     Vector2 forward = target.transform.position - transform.position;
-    // 57.29578 converts radians to degrees. Direction uses the same conversion.
-    float targetAngle = Mathf.Atan2(forward.y, forward.x) * 57.29578f;
+    float targetAngle = Mathf.Atan2(forward.y, forward.x) * Mathf.Rad2Deg;
     float deltaAngle = Mathf.DeltaAngle(Direction, targetAngle);
     float angle = Direction;
     // The laser turns toward the target by at most _rotSpeed per update, or keeps its heading if
@@ -73,12 +72,12 @@ public class L_Laser : MonoBehaviour
     SetVelocity(direction, speed);
   }
 
-  private float Direction => Mathf.Atan2(rigid.velocity.y, rigid.velocity.x) * 57.29578f;
+  private float Direction => Mathf.Atan2(rigid.velocity.y, rigid.velocity.x) * Mathf.Rad2Deg;
 
   private void SetVelocity(float direction, float speed)
   {
-    float x = Mathf.Cos(0.017453292f * direction) * speed;
-    float y = Mathf.Sin(0.017453292f * direction) * speed;
+    float x = Mathf.Cos(Mathf.Deg2Rad * direction) * speed;
+    float y = Mathf.Sin(Mathf.Deg2Rad * direction) * speed;
     rigid.velocity = new Vector2(x, y);
   }
 

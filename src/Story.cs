@@ -293,7 +293,7 @@ public class Story : MonoBehaviour {
           SoundManager.Instance.FadeOut(6);
           endingScript.BlackImage.Fade(1, 4);
           yield return new WaitForSeconds(8f);
-          SoundManager.Instance.PlayBGM(5);
+          SoundManager.Instance.PlayBGM(Config.BGM.Gal);
           yield return new WaitForSeconds(3f);
           endingScript.ShowText(4, 5f);
           yield return new WaitForSeconds(4f);
