@@ -69,7 +69,7 @@ public class TranslationForm : MonoBehaviour
   /// Each entry's position must match the entry at the same index of TextIDList, because SceneInit
   /// pairs them by counting.
   /// </summary>
-  private string[] SceneList = new string[17]
+  private string[] SceneList = new string[]
   {
     "Title",
     "Game",
@@ -95,7 +95,7 @@ public class TranslationForm : MonoBehaviour
   /// both arrays at the same index.
   /// </summary>
   private string[][] TextIDList = {
-    new string[7]
+    new string[]
     {
       "Title",
       "TapToStart",
@@ -105,7 +105,7 @@ public class TranslationForm : MonoBehaviour
       "ConfigDownloadText",
       "ConfigMute"
     },
-    new string[8]
+    new string[]
     {
       "UIPanda",
       "UIFamilyPlan",
@@ -116,7 +116,7 @@ public class TranslationForm : MonoBehaviour
       "UIEndingButton",
       "UIAutoIndicator"
     },
-    new string[22]
+    new string[]
     {
       "Family1",
       "Family2",
@@ -141,20 +141,20 @@ public class TranslationForm : MonoBehaviour
       "Speed14",
       "Speed15"
     },
-    new string[3]
+    new string[]
     {
       "Splash",
       "Splash2",
       "Splash3"
     },
-    new string[4]
+    new string[]
     {
       "OpeningStory",
       "Tutorial",
       "TutorialTap",
       "TutorialMusic"
     },
-    new string[6]
+    new string[]
     {
       "Ending",
       "Ending2",
@@ -163,7 +163,7 @@ public class TranslationForm : MonoBehaviour
       "CMCredit",
       "CMText"
     },
-    new string[11]
+    new string[]
     {
       "GalStoryName",
       "OpeningGal",
@@ -177,7 +177,7 @@ public class TranslationForm : MonoBehaviour
       "EndingGal8",
       "EndingGal9"
     },
-    new string[17]
+    new string[]
     {
       "ShopText",
       "ShopText2",
@@ -197,14 +197,14 @@ public class TranslationForm : MonoBehaviour
       "ThanksText2",
       "AnotherButton"
     },
-    new string[4]
+    new string[]
     {
       "AnotherStoryName",
       "TitleB",
       "TapToStartB",
       "DeepOne"
     },
-    new string[8]
+    new string[]
     {
       "UIPanda",
       "UIFamilyPlan",
@@ -215,7 +215,7 @@ public class TranslationForm : MonoBehaviour
       "UIEndingButton",
       "UIAutoIndicator"
     },
-    new string[15]
+    new string[]
     {
       "Speed1B",
       "Speed2B",
@@ -233,21 +233,21 @@ public class TranslationForm : MonoBehaviour
       "Speed14B",
       "Speed15B"
     },
-    new string[4]
+    new string[]
     {
       "OpeningStoryB",
       "TutorialB",
       "TutorialTapB",
       "TutorialMusicB"
     },
-    new string[4]
+    new string[]
     {
       "EndingB",
       "Ending2B",
       "EndingLogoB",
       "EndingBText"
     },
-    new string[17]
+    new string[]
     {
       "DialogLock",
       "DialogShopLock",
@@ -267,7 +267,7 @@ public class TranslationForm : MonoBehaviour
       "ShareText",
       "ShareString"
     },
-    new string[15]
+    new string[]
     {
       "LanguageName",
       "TranslationTitle",
@@ -285,13 +285,13 @@ public class TranslationForm : MonoBehaviour
       "FormCloseButton",
       "FormMailText"
     },
-    new string[3]
+    new string[]
     {
       "StoreText",
       "StoreMain",
       "StoreSub"
     },
-    new string[1]
+    new string[]
     {
       "Etc"
     }
