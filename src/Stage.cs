@@ -26,14 +26,14 @@ public class Stage : MonoBehaviour {
         }
     }
 
-    public void Flush()
+    public void Flash()
     {
         // Calls are not guarded, so several flashes can overlap. Each one ends by restoring
         // skyColor.
-        StartCoroutine("DoFlush");
+        StartCoroutine("DoFlash");
     }
 
-    IEnumerator DoFlush()
+    IEnumerator DoFlash()
     {
         var count = Basic.GetRandom(1, 3);
         SpriteRenderer sr = Sky.GetComponent<SpriteRenderer>();

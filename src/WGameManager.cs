@@ -105,6 +105,6 @@ public class WGameManager : GameManager {
     public void ExplodeBomb()
     {
         Shake(true);
-        Stage.GetComponent<Stage>().Flush();
+        Stage.GetComponent<Stage>().Flash();
     }
 }
